@@ -98,8 +98,7 @@ public class Constants
 	}
 
 	/// <summary>
-	/// Clears the game-over flag, kill counts, cash, coin and stage bonus; killBonus is left
-	/// unchanged.
+	/// Clears the game-over flag, kill counts, cash, coin, stage bonus and kill bonus.
 	/// </summary>
 	public static void reset ()
 	{
@@ -111,6 +110,7 @@ public class Constants
 		Constants.kill_count_tank = count;
 		Constants.currentCash = Constants.currentCoin = 0;
 		Constants.stageBonus = 0;
+		Constants.killBonus = 0;
 	}
 	
 	/// <summary>

@@ -22,6 +22,11 @@ public class EnemyCopterScript: EnemyScript
 		Invoke ("crashSound", 2);		
 	}
 
+	private void crashSound ()
+	{
+		Methods.playSound (deathSound);
+	}
+
 	private IEnumerator showParticles ()
 	{
 		yield return new WaitForSeconds (2);

@@ -44,6 +44,7 @@ public class InAppHandler : MonoBehaviour
    private const int Cash3 = 300000;
    private const int Cash4 = 550000;   	
     public static string packageId;
+    public static string VerifyUrl = "http://203.0.113.10/inapp/index.php/api/inapp/verify";
     public static readonly string[] CoinsInAppIDArray = new string[]
    {
     	InAppID_Coins0,
@@ -224,7 +225,7 @@ public class InAppHandler : MonoBehaviour
         hash_table.Add("Content-Type", "application/json");
         UTF8Encoding temp = new UTF8Encoding();
 
-        WWW www = new WWW("http://203.0.113.10/inapp/index.php/api/inapp/verify", temp.GetBytes(jsonString), hash_table);
+        WWW www = new WWW(VerifyUrl, temp.GetBytes(jsonString), hash_table);
 
         StartCoroutine(WaitForRequest(www));
         return www;
@@ -496,6 +497,7 @@ public class InAppHandler : MonoBehaviour
     {
         Debug.Log("********************* PURCHASE INAPP CALL ***********" + pInAppId);
         GoogleIAB.purchaseProduct(pInAppId);
+        packageId = pInAppId;
     }
     
 }

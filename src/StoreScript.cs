@@ -354,10 +354,10 @@ public class StoreScript : MonoBehaviour
 				GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Buy:Gun" + SelectedGun);
 				btnBuy.SetActive (false);
 				PreferenceManager.setIsGunUnLocked (SelectedGun, true);
+				PreferenceManager.decrementPlayerCoins (STATCONSTANTS.gunCoinPrice [SelectedGun - 1]);
 				updateCashCoin ();
 				Locks [SelectedGun - 1].SetActive (false);
 				onGunBoughtUIChanges ();
-				PreferenceManager.decrementPlayerCoins (STATCONSTANTS.gunCoinPrice [SelectedGun - 1]);
 				// The achievement is reported only when guns 2, 3 and 4 are all unlocked.
 				if (PreferenceManager.getIsGunUnLocked (2) && PreferenceManager.getIsGunUnLocked (3) && PreferenceManager.getIsGunUnLocked (4)) {
 					PlayServicesManager.UnlockAchievement ("ACHIEVEMENT_ID_ALL_GUNS");
