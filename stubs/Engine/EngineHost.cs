@@ -173,14 +173,18 @@ namespace UnityEngine
 				b.awoken = true;
 				Send (b, "Awake");
 			}
-			if (b.enabledField && b.gameObject.activeInHierarchy)
+			if (b.enabledField && b.gameObject.activeInHierarchy && !b.live) {
+				b.live = true;
 				Send (b, "OnEnable");
+			}
 		}
 
 		static void Deactivate (Behaviour b)
 		{
-			if (b.awoken && b.enabledField)
+			if (b.live) {
+				b.live = false;
 				Send (b, "OnDisable");
+			}
 		}
 
 		internal static void EnabledChanged (Behaviour b)

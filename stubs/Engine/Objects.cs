@@ -215,7 +215,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		internal bool enabledField = true;
-		internal bool awoken, started;
+		internal bool awoken, started, live;
 
 		public bool enabled {
 			get { return enabledField; }
