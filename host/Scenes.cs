@@ -126,10 +126,7 @@ public static class Scenes
 	static void Gameplay ()
 	{
 		Explosion explosion = EngineHost.MakePrefab (Add<Explosion> ("Explosion", null));
-		Bullet bullet = Add<Bullet> ("Bullet", null);
-		bullet.explosionPrefab = explosion;
-		Collide (bullet, 1, true);
-		EngineHost.MakePrefab (bullet);
+		Bullet bullet = BulletPrefab (explosion);
 
 		PlayerScript player = Add<PlayerScript> ("Player", null);
 		player.tag = Constants.T_PLAYER;
@@ -149,6 +146,9 @@ public static class Scenes
 		cam.transform.localPosition = new Vector3 (0, 50, 0);
 		cam.AddComponent<Camera> ();
 		player.cameraShake = cam.AddComponent<CameraShake> ();
+		Turret turret = Add<Turret> ("Turret", player.transform);
+		turret.bulletPrefab = bullet;
+		turret.gun = Obj ("TurretGun", turret.transform).transform;
 
 		HudScript hud = Add<HudScript> ("Hud", null);
 		hud.tag = Constants.T_HUD;
@@ -180,7 +180,7 @@ public static class Scenes
 		hud.levelSwitchHandler = levels;
 		levels.levelStartingPositions = new Transform[LEVELS];
 		levels.levelSpawnManagers = new EnemySpawnManager[LEVELS];
-		EnemyScript[] enemies = Enemies (bullet);
+		EnemyScript[] enemies = Enemies (BulletPrefab (explosion));
 		for (int i = 0; i < LEVELS; i++) {
 			Vector3 start = new Vector3 (i * 300, 0, 0);
 			levels.levelStartingPositions [i] = Obj ("Start" + (i + 1), null, false).transform;
@@ -229,6 +229,14 @@ public static class Scenes
 			EngineHost.MakePrefab (e);
 		}
 		return enemies;
+	}
+
+	static Bullet BulletPrefab (Explosion explosion)
+	{
+		Bullet bullet = Add<Bullet> ("Bullet", null);
+		bullet.explosionPrefab = explosion;
+		Collide (bullet, 1, true);
+		return EngineHost.MakePrefab (bullet);
 	}
 
 	static EnemyScript Enemy<T> (string name, float damage, bool walks) where T : EnemyScript
