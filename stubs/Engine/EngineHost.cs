@@ -478,7 +478,7 @@ namespace UnityEngine
 				((Behaviour)to).enabledField = ((Behaviour)from).enabledField;
 			for (Type t = from.GetType (); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined (typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly)
+					if ((f.IsPublic || f.IsDefined (typeof(SerializeField), false)) && !f.IsDefined (typeof(NonSerializedAttribute), false) && !f.IsInitOnly)
 						f.SetValue (to, Remap (f.GetValue (from), map));
 		}
 
