@@ -124,5 +124,6 @@ public class Game
 			}
 			Wait (0.1f);
 		}
+		Frames (1);
 	}
 }
