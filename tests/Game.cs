@@ -77,15 +77,11 @@ public class Game
 		return Log.Count (l => l.Contains (text));
 	}
 
+	/// <summary>The first active one, else the first.</summary>
 	public T Get<T> () where T : Component
 	{
-		foreach (GameObject go in EngineHost.SceneObjects) {
-			T c = go.GetComponent<T> ();
-			if (c != null) {
-				return c;
-			}
-		}
-		return null;
+		List<T> all = EngineHost.SceneObjects.Select (go => go.GetComponent<T> ()).Where (c => c != null).ToList ();
+		return all.FirstOrDefault (c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault ();
 	}
 
 	public List<EnemyScript> Enemies ()
