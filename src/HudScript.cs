@@ -43,6 +43,9 @@ public class HudScript : MonoBehaviour
 
 	void Start ()
 	{
+		// A game entered from the menu starts clean, as Retry and Next do.
+		Constants.reset ();
+		Constants.isGotHit = false;
 		ObjectPool.CreatePool<MineItemScript> (minePrefab);
 		resetPowers ();
 		Constants.Current_Scene = Constants.Android_Scene.GAMEPLAY;

@@ -16,6 +16,11 @@ public class PlayerScript : MonoBehaviour
 	public float shakeTime = 0.3f;
 	private float health;
 
+	void Awake ()
+	{
+		refillHealth ();
+	}
+
 	public bool isPlayerDead ()
 	{
 		return health <= 0;

@@ -368,11 +368,13 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void FailedLevelPaysNoCoinsAndRetryReloads ()
+	public void FailedLevelPaysNoCoinsNorAnEarlierKillBonusAndRetryReloads ()
 	{
 		Game g = new Game ();
+		Constants.killBonus = 50;
 		g.StartLevel (140);
 		Assert.Equal ("0", g.Get<LevelCompleteFailScript> ().CoinsText.text);
+		Assert.Equal ("0", g.Get<LevelCompleteFailScript> ().CashText.text);
 		Assert.Equal (10, PreferenceManager.getPlayerCoins ());
 		g.Press ("Retry");
 		g.Frames (3);
