@@ -224,6 +224,8 @@ public static class Scenes
 		gun.rateOfFire = 3;
 		gun.mBulletDamage = 3;
 		enemies [2].gun = gun;
+		// The copter's crash takes 3 s before it is recycled.
+		enemies [3].recycleDelay = 3.5f;
 		foreach (EnemyScript e in enemies) {
 			Fill (e, false);
 			EngineHost.MakePrefab (e);

@@ -115,6 +115,29 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void CopterAndTankDeathsCountAndPay ()
+	{
+		Game g = new Game ();
+		PreferenceManager.setLevelNumber (7);
+		g.StartLevel (0.1f);
+		EnemySpawnManager manager = g.Get<EnemySpawnManager> ();
+		manager.tutorialSpawn (0, LMC.COPTER, 0, false, false);
+		manager.tutorialSpawn (0, LMC.TANK, 0, false, false);
+		g.Frames (2);
+		EnemyCopterScript copter = g.Get<EnemyCopterScript> ();
+		EnemyTankScript tank = g.Get<EnemyTankScript> ();
+		g.Wait (12);
+		copter.setDamage (1000);
+		tank.setDamage (1000);
+		g.Wait (3);
+		Assert.Equal (1, Constants.kill_count_copter);
+		Assert.Equal (1, Constants.kill_count_tank);
+		Assert.InRange (Constants.killBonus, STATCONSTANTS.BONUS_COPTER_MIN + STATCONSTANTS.BONUS_TANK_MIN, STATCONSTANTS.BONUS_COPTER_MAX + STATCONSTANTS.BONUS_TANK_MAX);
+		Assert.True (copter.deathSound.isPlaying);
+		Assert.False (g.Logged ("couldn't be called"));
+	}
+
+	[Fact]
 	public void InvulnerableEnemyTakesNoDamage ()
 	{
 		Game g = new Game ();
