@@ -228,9 +228,14 @@ public class JobTests
 		PreferenceManager.incrementPlayerCoins (10);
 		g.StartLevel (8);
 		int before = g.Enemies ().Count;
-		g.Press ("HudAirstrike");
+		g.Press ("HudMines");
 		g.Frames (2);
 		Assert.True (g.Enemies ().Count < before);
+		g.Wait (6);
+		before = g.Enemies ().Count;
+		g.Press ("HudAirstrike");
+		g.Frames (2);
+		Assert.True (before > 0 && g.Enemies ().Count == 0);
 		g.Press ("HudInvulnerability");
 		Assert.True (g.Get<PlayerScript> ().isInvulnerable);
 		g.Press ("HudHealth");
