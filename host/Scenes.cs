@@ -57,10 +57,11 @@ public static class Scenes
 		store.tag = Constants.T_STORE;
 		store.transform.position = UI;
 		string[] guns = { "Gun1", "Gun2", "Gun3", "Gun4" };
+		GameObject[] gunButtons = new GameObject[4];
 		store.Locks = new GameObject[4];
 		store.Selected = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
-			Button (guns [i], store, "OnGun" + (i + 1));
+			gunButtons [i] = Button (guns [i], store, "OnGun" + (i + 1));
 			store.Locks [i] = Label ("Lock" + (i + 1), "Lock" + (i + 1), store.transform, true);
 			store.Selected [i] = Label ("Selected" + (i + 1), "Selected" + (i + 1), store.transform, true);
 		}
@@ -71,28 +72,23 @@ public static class Scenes
 		store.BtnBack = Button ("Back", store, "OnBack");
 		store.BtnPlay1 = Button ("Play1", store, "OnBack", false);
 		store.BtnPlay2 = Button ("Play2", store, "OnBack", false);
-		Button ("Health", store, "OnHealth");
-		Button ("Power", store, "OnPower");
-		Button ("Airstrike", store, "OnAirStrike");
-		Button ("Invulnerability", store, "OnInvulnerability");
-		Button ("Mines", store, "OnMineBomb");
 		store.CoinBuyPanel = BuyPanel (store.transform);
 		store.tutScript = Add<StoreTutorial> ("StoreTutorial", store.transform, false);
 		store.tutorial = store.tutScript.gameObject;
 		StoreTutorial tut = store.tutScript;
-		tut.g1 = Find (store, "Gun1");
-		tut.g2 = Find (store, "Gun2");
-		tut.g3 = Find (store, "Gun3");
-		tut.g4 = Find (store, "Gun4");
+		tut.health_inc = Button ("Health", store, "OnHealth");
+		tut.power_inc = Button ("Power", store, "OnPower");
+		tut.power_airstrike = Button ("Airstrike", store, "OnAirStrike");
+		tut.power_invul = Button ("Invulnerability", store, "OnInvulnerability");
+		tut.power_mine = Button ("Mines", store, "OnMineBomb");
+		tut.g1 = gunButtons [0];
+		tut.g2 = gunButtons [1];
+		tut.g3 = gunButtons [2];
+		tut.g4 = gunButtons [3];
 		tut.next = store.BtnNext;
 		tut.previous = store.BtnPrev;
 		tut.back = store.BtnBack;
 		tut.btnUpdate = store.UpdateBtn.gameObject;
-		tut.health_inc = Find (store, "Health");
-		tut.power_inc = Find (store, "Power");
-		tut.power_airstrike = Find (store, "Airstrike");
-		tut.power_invul = Find (store, "Invulnerability");
-		tut.power_mine = Find (store, "Mines");
 		tut.play_1 = store.BtnPlay1;
 		tut.play_2 = store.BtnPlay2;
 		Fill (tut, true);
@@ -368,16 +364,6 @@ public static class Scenes
 		button.targetObject = handler.gameObject;
 		button.messageName = message;
 		return go;
-	}
-
-	static GameObject Find (Component c, string name)
-	{
-		foreach (Transform t in c.transform) {
-			if (t.name == name) {
-				return t.gameObject;
-			}
-		}
-		return null;
 	}
 
 	static IEnumerable<FieldInfo> Fields (Component c)

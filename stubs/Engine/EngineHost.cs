@@ -221,13 +221,20 @@ namespace UnityEngine
 					ActivationChanged (child.gameObject, nowActive);
 		}
 
+		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo> ();
+
+		/// <summary>Looked up once per type, name and arity, since Start and Update are asked every frame.</summary>
 		static MethodInfo Find (Type type, string name, int maxParams)
 		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			string key = type.FullName + "." + name + "/" + maxParams;
+			MethodInfo found;
+			if (methods.TryGetValue (key, out found))
+				return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters ().Length <= maxParams)
-						return m;
-			return null;
+					if (m.Name == name && m.GetParameters ().Length <= maxParams && found == null)
+						found = m;
+			return methods [key] = found;
 		}
 
 		/// <summary>Calls a method by name, private ones too; an exception is printed, as Unity does, and the
