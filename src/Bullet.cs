@@ -21,6 +21,8 @@ public class Bullet : MonoBehaviour
 
 	void OnEnable ()
 	{
+		isPlayerBullet = true;
+		damage = Constants.WeaponDamage.DEFAULT;
 		hasSpawnPosition = false;
 		target = null;
 	}

@@ -77,8 +77,9 @@ public class EnemySpawnManager : MonoBehaviour
 
     #endregion
 
-    // Use this for initialization
-    void Awake()
+    // Sets up the current level each time the manager becomes active, so a manager used again
+    // after LevelSwitchHandler wraps round spawns its level too.
+    void OnEnable()
     {
         // Resets gravity to Earth's value in case another scene changed this global setting.
         Physics.gravity = new Vector3(0, -9.8f, 0f);

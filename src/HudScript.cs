@@ -5,7 +5,8 @@ using System.Linq;
 /// <summary>
 /// Gameplay HUD: starts the level when the store closes, pauses and resumes, shows the results, and runs the
 /// specials (airstrike, invulnerability, mines), each for PRIMARY_POWER of the player's power, and the health
-/// and power refills, each for its price in coins.
+/// and power refills, each for its price in coins. The results panel lies over the HUD, so none of these act
+/// while it shows.
 /// </summary>
 public class HudScript : MonoBehaviour
 {
@@ -120,7 +121,7 @@ public class HudScript : MonoBehaviour
 
 	bool usePower ()
 	{
-		if (power < STATCONSTANTS.PRIMARY_POWER) {
+		if (lvlCompleteObject.activeSelf || power < STATCONSTANTS.PRIMARY_POWER) {
 			return false;
 		}
 		power -= STATCONSTANTS.PRIMARY_POWER;
@@ -178,7 +179,7 @@ public class HudScript : MonoBehaviour
 
 	void OnHealthRefill ()
 	{
-		if (PreferenceManager.getPlayerCoins () >= STATCONSTANTS.HEALTH_REFILL_PRICE) {
+		if (!lvlCompleteObject.activeSelf && PreferenceManager.getPlayerCoins () >= STATCONSTANTS.HEALTH_REFILL_PRICE) {
 			PreferenceManager.decrementPlayerCoins (STATCONSTANTS.HEALTH_REFILL_PRICE);
 			player.refillHealth ();
 		}
@@ -186,7 +187,7 @@ public class HudScript : MonoBehaviour
 
 	void OnPowerRefill ()
 	{
-		if (PreferenceManager.getPlayerCoins () >= STATCONSTANTS.POWER_REFILL_PRICE) {
+		if (!lvlCompleteObject.activeSelf && PreferenceManager.getPlayerCoins () >= STATCONSTANTS.POWER_REFILL_PRICE) {
 			PreferenceManager.decrementPlayerCoins (STATCONSTANTS.POWER_REFILL_PRICE);
 			power = PreferenceManager.getPlayePower ();
 			if (OnRefillBtnPressed != null) {

@@ -129,13 +129,17 @@ public class LevelManager
 		return false;
 	}
 
+	/// <summary>
+	/// One cash per kill of each type (copters, tanks, soldiers) plus 1.5 times the player's health
+	/// at the end, truncated, e.g. 3 + 2 + 10 + 80 health gives 135; bosses add boss health.
+	/// </summary>
 	public int calculateStageCompletionCash ()
 	{
-		// Each kill pays its type's base health in cash: soldier 10, rocket 20, copter 60, tank 100.
-		return Constants.kill_count_soldier * (int)LMC.BASE_HEALTH_ENEMY_T1
-			+ Constants.kill_count_rocket * (int)LMC.BASE_HEALTH_ENEMY_T4
-			+ Constants.kill_count_copter * (int)LMC.BASE_HEALTH_ENEMY_T3
-			+ Constants.kill_count_tank * (int)LMC.BASE_HEALTH_ENEMY_T2;
+		int returnCash = Constants.kill_count_copter + Constants.kill_count_tank + Constants.kill_count_soldier + (int)(Constants.getHud ().player.getHealth () * 1.5f);
+		if (getBossStatus ()) {
+			returnCash += (int)getEnemyHealth (LMC.BOSS);
+		}
+		return returnCash;
 	}
 
 	/// <summary>

@@ -406,6 +406,69 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void HudChangesNothingOnceTheResultsShow ()
+	{
+		Game g = new Game ();
+		PreferenceManager.incrementPlayerCoins (10);
+		g.StartLevel (0.1f);
+		PlayerScript player = g.Get<PlayerScript> ();
+		player.setDamage (10);
+		g.Get<HudScript> ().lvlComplete ();
+		int coins = PreferenceManager.getPlayerCoins ();
+		foreach (string button in new[] { "HudHealth", "HudPower", "HudAirstrike", "HudInvulnerability", "HudMines" }) {
+			g.Press (button);
+		}
+		Assert.Equal (90, player.getHealth ());
+		Assert.Equal (coins, PreferenceManager.getPlayerCoins ());
+		Assert.Equal ("POWER 100", g.Get<HudScript> ().txtPower.text);
+		Assert.False (player.isInvulnerable || g.Object (Constants.N_A_EXPLOSION).activeSelf);
+	}
+
+	[Fact]
+	public void StageCashIsOnePerKillPlusOneAndAHalfTimesHealth ()
+	{
+		Game g = new Game ();
+		g.StartLevel (0.1f);
+		Constants.kill_count_soldier = 10;
+		Constants.kill_count_tank = 2;
+		Constants.kill_count_copter = 3;
+		g.Get<PlayerScript> ().setDamage (20);
+		g.Get<HudScript> ().lvlComplete ();
+		Assert.Equal ("135", g.Get<LevelCompleteFailScript> ().CashText.text);
+	}
+
+	[Fact]
+	public void TheSpawnManagerUsedAgainAfterTheLastSpawnsItsLevel ()
+	{
+		Game g = new Game ();
+		g.StartLevel (0.1f);
+		for (int i = 0; i < 5; i++) {
+			g.Get<EnemySpawnManager> ().callLevelComplete ();
+			g.Press ("Next");
+		}
+		g.Wait (4);
+		Assert.Equal (6, PreferenceManager.getLevelNumber ());
+		Assert.True (Constants.totalSpawn > 0);
+	}
+
+	[Fact]
+	public void TurretBulletReusedAfterACanonShotHasTheDefaultDamage ()
+	{
+		Game g = new Game ();
+		g.StartLevel (0.1f);
+		Canon canon = g.Get<Canon> ();
+		canon.setFire (canon.transform);
+		EngineHost.SceneObjects.Select (go => go.GetComponent<Bullet> ()).First (b => b != null && b.gameObject.activeSelf).Recycle ();
+		EnemyScript enemy = SpawnAtTutorialPoint (g, false);
+		g.Get<PlayerScript> ().controlScript.enabled = false;
+		Turret turret = g.Get<Turret> ();
+		turret.transform.LookAt (enemy.transform);
+		g.Tap (enemy.transform.position);
+		g.Wait (1);
+		Assert.Equal (0.5f, enemy.healthBar.transform.localScale.x, 3);
+	}
+
+	[Fact]
 	public void RateUsEveryThirdResults ()
 	{
 		Game g = new Game ();
