@@ -69,6 +69,7 @@ public class JobTests
 		g.Press ("Back");
 		g.Frames (2);
 		Assert.Equal (Constants.SceneName.Gameplay, Application.loadedLevelName);
+		Assert.DoesNotContain (Program.Pressable (), b => b.name == "Back" || b.name == "Previous");
 		g.Press ("Next");
 		g.Press ("Next");
 		Assert.True (g.Press ("Play1"));
@@ -319,11 +320,15 @@ public class JobTests
 	public void PlayerCanonFiresOneBulletWithTheGunsDamage ()
 	{
 		Game g = new Game ();
-		g.StartLevel (0.5f);
-		g.Tap (new Vector3 (0, 0, 20));
-		Bullet[] bullets = EngineHost.SceneObjects.Where (go => go.activeSelf).Select (go => go.GetComponent<Bullet> ()).Where (b => b != null).ToArray ();
-		Assert.Equal (2, bullets.Length);
-		Assert.Equal ((float)STATCONSTANTS.gunAttack [0], g.Get<Canon> ().mBulletDamage);
+		g.StartLevel (0.1f);
+		g.Get<Turret> ().enabled = false;
+		g.Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.SOLDIER, 2, false, false);
+		g.Frames (2);
+		EnemyScript soldier = g.Enemies ().Single ();
+		g.Tap (soldier.transform.position);
+		Assert.Single (EngineHost.SceneObjects, go => go.activeSelf && go.GetComponent<Bullet> () != null);
+		g.Wait (1);
+		Assert.Equal (1 - STATCONSTANTS.gunAttack [0] / LMC.BASE_HEALTH_ENEMY_T1, soldier.healthBar.transform.localScale.x, 3);
 	}
 
 	[Fact]
@@ -331,11 +336,13 @@ public class JobTests
 	{
 		Game g = new Game ();
 		g.StartLevel (0.5f);
+		g.Get<PlayerScript> ().controlScript.enabled = false;
 		Turret turret = g.Get<Turret> ();
 		g.Tap (new Vector3 (20, 0, 0));
+		Assert.Contains (EngineHost.SceneObjects, go => go.activeSelf && go.GetComponent<Bullet> () != null
+			&& Vector3.Distance (go.transform.position, turret.gun.position) < 3);
 		g.Wait (1);
 		Assert.True (Vector3.Dot (turret.transform.forward, Vector3.right) > 0.9f);
-		Assert.Contains (EngineHost.SceneObjects, go => go.activeSelf && go.GetComponent<Bullet> () != null);
 	}
 
 	[Fact]

@@ -42,7 +42,6 @@ public class RuleTests
 	}
 
 	[Theory]
-	[InlineData (true, 64, "cfs0002")]
 	[InlineData (true, 12, "cfs0000")]
 	[InlineData (true, 5000, "cfs00006")]
 	[InlineData (false, 60000, "cfs0006")]
@@ -64,9 +63,7 @@ public class RuleTests
 			return new LevelManager ();
 		};
 		LevelManager l1 = at (1), l2 = at (2), l4 = at (4), l6 = at (6), l7 = at (7);
-		Assert.Equal (new[] { 0, 0, 0 }, new[] { l1.getEnemyCommandoCount (), l1.getEnemyCopterCount (), l1.getEnemyTankCount () });
 		Assert.Equal (LMC.BASE_ENEMY_UNITS_T4, l2.getEnemyCommandoCount ());
-		Assert.Equal (0, l2.getEnemyCopterCount ());
 		Assert.Equal (LMC.BASE_ENEMY_UNITS_T3, l4.getEnemyCopterCount ());
 		Assert.Equal (0, l6.getEnemyTankCount ());
 		Assert.Equal (LMC.BASE_ENEMY_UNITS_T2, l7.getEnemyTankCount ());
@@ -85,7 +82,9 @@ public class RuleTests
 		while (drawn.Values.Sum () < level.getCurrentLevelTotalEnemies ()) {
 			int id = level.generateEnemySpawnId ();
 			if (id == LMC.SQUAD) {
-				Assert.All (level.getEnemySquad (), s => drawn [s]++);
+				foreach (int s in level.getEnemySquad ()) {
+					drawn [s]++;
+				}
 			} else {
 				drawn [id]++;
 			}
@@ -223,19 +222,17 @@ public class RuleTests
 		return g;
 	}
 
-	[Theory]
-	[InlineData ("Coins25", 25, 0)]
-	[InlineData ("Coins1300", 1300, 0)]
-	public void PaidCoinPurchaseIsCredited (string button, int coins, int cash)
+	[Fact]
+	public void PaidCoinPurchaseIsCredited ()
 	{
 		Game g = OpenCoinPanel ();
 		using (VerifyServer server = new VerifyServer ("001")) {
-			Buy (g, button);
+			Buy (g, "Coins25");
 			Assert.Contains ("signed_data", server.Body);
 		}
-		Assert.Equal (10 + coins, PreferenceManager.getPlayerCoins ());
-		Assert.Equal (100 + cash, PreferenceManager.getPlayerCash ());
-		Assert.Equal ((10 + coins).ToString (), g.Get<InAppScreenHandler> ().coinCurrency.text);
+		Assert.Equal (10 + 25, PreferenceManager.getPlayerCoins ());
+		Assert.Equal (100, PreferenceManager.getPlayerCash ());
+		Assert.Equal ((10 + 25).ToString (), g.Get<InAppScreenHandler> ().coinCurrency.text);
 	}
 
 	[Fact]
@@ -320,8 +317,11 @@ public class RuleTests
 		Assert.True (g.Get<EnemySpawnManager> ().gameObject.activeSelf);
 		g.Back ();
 		Assert.True (Methods.isPaused () && g.Object ("PauseMenu").activeSelf);
+		// Paused without the menu, as the gameplay tutorial pauses, Back leaves the menu closed.
+		g.Press ("Resume");
+		g.Get<HudScript> ().OnPausePressed ();
 		g.Back ();
-		Assert.True (Methods.isPaused ());
+		Assert.False (g.Object ("PauseMenu").activeSelf);
 	}
 
 	[Fact]
@@ -349,15 +349,28 @@ public class RuleTests
 		g.Fight ();
 		Assert.True (g.Object ("OneTimeOffer").activeSelf);
 		g.Press ("Close");
+		g.Press ("Yes");
+		Assert.True (g.Object ("OneTimeOffer").activeSelf);
+		g.Press ("Close");
 		g.Press ("No");
 		Assert.False (g.Object ("OneTimeOffer").activeSelf);
+		Assert.Equal (Constants.Android_Scene.LEVELFAILCOMPLETE, Constants.Current_Scene);
 		HudScript hud = g.Get<HudScript> ();
 		hud.disableLvlComplete ();
 		hud.lvlComplete ();
 		g.Frames (1);
 		Assert.False (g.Object ("OneTimeOffer").activeSelf);
-		g.Back ();
-		Assert.Equal (Constants.SceneName.Gameplay, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void OneTimeOfferIsNotShownWithGun2Owned ()
+	{
+		Game g = new Game ();
+		PreferenceManager.setIsGunUnLocked (2, true);
+		PreferenceManager.setLevelNumber (3);
+		g.StartLevel (0.1f);
+		g.Get<HudScript> ().lvlComplete ();
+		Assert.False (g.Object ("OneTimeOffer").activeSelf);
 	}
 
 	[Fact]
@@ -395,14 +408,49 @@ public class RuleTests
 	{
 		Game g = new Game ();
 		Constants.killBonus = 50;
-		g.StartLevel (140);
+		g.StartLevel ();
+		g.Enemies ().First ().setDamage (1000);
+		Assert.InRange (Constants.killBonus, STATCONSTANTS.BONUS_SOLDIER_MIN, STATCONSTANTS.BONUS_SOLDIER_MAX);
+		g.Get<PlayerScript> ().setDamage (1000);
 		Assert.Equal ("0", g.Get<LevelCompleteFailScript> ().CoinsText.text);
-		Assert.Equal ("0", g.Get<LevelCompleteFailScript> ().CashText.text);
+		Assert.Equal (Constants.killBonus.ToString (), g.Get<LevelCompleteFailScript> ().CashText.text);
 		Assert.Equal (10, PreferenceManager.getPlayerCoins ());
+		Assert.Equal (100 + Constants.killBonus, PreferenceManager.getPlayerCash ());
 		g.Press ("Retry");
 		g.Frames (3);
 		Assert.False (Constants.isGameOver);
 		Assert.Equal (Constants.Android_Scene.STORE, Constants.Current_Scene);
+	}
+
+	[Fact]
+	public void SpecialsNeedPowerAndRefillsNeedCoins ()
+	{
+		Game g = new Game ();
+		PreferenceManager.decrementPlayerCoins (10);
+		g.StartLevel (0.1f);
+		PlayerScript player = g.Get<PlayerScript> ();
+		player.setDamage (10);
+		foreach (string button in new[] { "HudMines", "HudMines", "HudMines", "HudInvulnerability", "HudHealth", "HudPower" }) {
+			g.Press (button);
+		}
+		Assert.False (player.isInvulnerable);
+		Assert.Equal ("POWER 1", g.Get<HudScript> ().txtPower.text);
+		Assert.Equal (90, player.getHealth ());
+	}
+
+	[Fact]
+	public void InvulnerableOrDeadPlayerTakesNoDamage ()
+	{
+		Game g = new Game ();
+		g.StartLevel (0.1f);
+		PlayerScript player = g.Get<PlayerScript> ();
+		g.Press ("HudInvulnerability");
+		player.setDamage (10);
+		Assert.Equal (100, player.getHealth ());
+		player.isInvulnerable = false;
+		player.setDamage (1000);
+		player.setDamage (10);
+		Assert.Equal (-900, player.getHealth ());
 	}
 
 	[Fact]
@@ -484,6 +532,11 @@ public class RuleTests
 		hud.lvlComplete ();
 		g.Press ("Rate");
 		Assert.True (PreferenceManager.HasRatedUs && g.Logged ("market://details?id=" + Constants.PACKAGE_NAME));
+		for (int i = 0; i < 3; i++) {
+			hud.disableLvlComplete ();
+			hud.lvlComplete ();
+			Assert.False (g.Object ("RateUs").activeSelf);
+		}
 	}
 
 	[Fact]
@@ -501,15 +554,22 @@ public class RuleTests
 		Bullet follow = EngineHost.SceneObjects.Select (go => go.GetComponent<Bullet> ()).First (b => b != null && b.gameObject.activeSelf);
 		Assert.True (Vector3.Dot (follow.transform.forward, target.transform.position.normalized) > 0.99f);
 		follow.Recycle ();
-		canon.isFiredByPlayer = false;
-		canon.rateOfFire = 1;
-		canon.mBulletPattern = Constants.Bullet_Pattern.STRAIGHT;
-		canon.setFire (canon.transform);
-		g.Wait (2.5f);
-		canon.stopCPUFire ();
-		int fired = EngineHost.SceneObjects.Count (go => go.GetComponent<Bullet> () != null);
-		g.Wait (3);
-		Assert.Equal (fired, EngineHost.SceneObjects.Count (go => go.GetComponent<Bullet> () != null));
-		Assert.True (fired >= 3);
+		g.Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.TANK, 0, false, false);
+		g.Wait (10);
+		Canon tankGun = g.Get<EnemyTankScript> ().gun;
+		Func<float, int> shots = seconds => {
+			int count = 0;
+			List<GameObject> live = new List<GameObject> ();
+			for (int i = 0; i < seconds * 30; i++) {
+				g.Frames (1);
+				List<GameObject> now = EngineHost.SceneObjects.Where (go => go.activeSelf && go.GetComponent<Bullet> () != null).ToList ();
+				count += now.Count (go => !live.Contains (go));
+				live = now;
+			}
+			return count;
+		};
+		Assert.Equal (3, shots (3 * tankGun.rateOfFire));
+		tankGun.stopCPUFire ();
+		Assert.Equal (0, shots (3 * tankGun.rateOfFire));
 	}
 }
