@@ -166,7 +166,13 @@ public class HudScript : MonoBehaviour
 	{
 		if (usePower ()) {
 			int level = PreferenceManager.getMinesLevel ();
-			Constants.MINE_DAMAGE = level >= SC.P_LEVEL_3 ? STATCONSTANTS.MINES_LV3_DAMAGE : level >= SC.P_LEVEL_2 ? STATCONSTANTS.MINES_LV2_DAMAGE : STATCONSTANTS.MINES_LV1_DAMAGE;
+			if (level >= SC.P_LEVEL_3) {
+				Constants.MINE_DAMAGE = STATCONSTANTS.MINES_LV3_DAMAGE;
+			} else if (level >= SC.P_LEVEL_2) {
+				Constants.MINE_DAMAGE = STATCONSTANTS.MINES_LV2_DAMAGE;
+			} else {
+				Constants.MINE_DAMAGE = STATCONSTANTS.MINES_LV1_DAMAGE;
+			}
 			foreach (EnemyScript enemy in player.spawnManager.getEnemyList ().Distinct ()) {
 				if (enemy != null && enemy.gameObject.activeSelf && enemy.collider.enabled) {
 					MineItemScript mine = minePrefab.Spawn (Vector3.MoveTowards (enemy.transform.position, player.transform.position, MINE_AHEAD));

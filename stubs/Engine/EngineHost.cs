@@ -13,7 +13,6 @@ namespace UnityEngine
 		/// <summary>Builds the named scene; Application.LoadLevel calls it at the end of the frame.</summary>
 		public static Action<string> SceneLoader;
 		public static Action<string> LogSink = Console.WriteLine;
-		public static int ExceptionCount;
 		public static bool QuitRequested;
 		public static string LoadedLevel = "";
 		public static int Frame;
@@ -46,7 +45,6 @@ namespace UnityEngine
 			nextKeyUp = null;
 			nextTap = null;
 			QuitRequested = false;
-			ExceptionCount = 0;
 			Frame = 0;
 			Time.Reset ();
 			PlayerPrefs.Use (null);
@@ -261,16 +259,15 @@ namespace UnityEngine
 
 		internal static void LogException (Exception e)
 		{
-			ExceptionCount++;
 			Log (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
-		internal static void SendMessage (GameObject go, string name, object value, bool hasValue)
+		internal static void SendMessage (GameObject go, string name)
 		{
 			bool received = false;
 			foreach (Component c in new List<Component> (go.components)) {
 				object r;
-				if (c is MonoBehaviour && Call (c, name, value, hasValue, out r))
+				if (c is MonoBehaviour && Call (c, name, null, false, out r))
 					received = true;
 			}
 			if (!received)
@@ -435,7 +432,7 @@ namespace UnityEngine
 
 		/// <summary>Clones the object tree, copies public and [SerializeField] fields and points references
 		/// inside the tree at the clones; the clones wake as scene objects do.</summary>
-		internal static Object Clone (Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone (Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject src = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object> ();
@@ -443,10 +440,8 @@ namespace UnityEngine
 			try {
 				GameObject root = CloneTree (src, map);
 				root.name = src.name + "(Clone)";
-				if (position.HasValue)
-					root.transform.position = position.Value;
-				if (rotation.HasValue)
-					root.transform.rotation = rotation.Value;
+				root.transform.position = position;
+				root.transform.rotation = rotation;
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component && !(pair.Key is Transform))
 						CopyFields ((Component)pair.Key, (Component)pair.Value, map);

@@ -13,16 +13,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public static implicit operator Vector2 (Vector3 v)
-		{
-			return new Vector2 (v.x, v.y);
-		}
-
-		public override string ToString ()
-		{
-			return string.Format ("({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Vector3
@@ -65,12 +55,6 @@ namespace UnityEngine
 		public static Vector3 Cross (Vector3 a, Vector3 b)
 		{
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return a + (b - a) * t;
 		}
 
 		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDelta)
@@ -131,11 +115,6 @@ namespace UnityEngine
 		public static Quaternion Euler (float x, float y, float z)
 		{
 			return AngleAxis (y, Vector3.up) * AngleAxis (x, Vector3.right) * AngleAxis (z, Vector3.forward);
-		}
-
-		public static Quaternion Euler (Vector3 e)
-		{
-			return Euler (e.x, e.y, e.z);
 		}
 
 		public Vector3 eulerAngles {
@@ -266,21 +245,16 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 		public const float Deg2Rad = PI / 180f;
 
-		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Min (float a, float b) { return Math.Min (a, b); }
 		public static float Max (float a, float b) { return Math.Max (a, b); }
-		public static int Min (int a, int b) { return Math.Min (a, b); }
 		public static int Max (int a, int b) { return Math.Max (a, b); }
-		public static int Abs (int v) { return Math.Abs (v); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Sin (float f) { return (float)Math.Sin (f); }
 		public static float Cos (float f) { return (float)Math.Cos (f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int RoundToInt (float f) { return (int)Math.Round (f); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 	}
 
 	public static class Random
@@ -297,8 +271,6 @@ namespace UnityEngine
 		{
 			return min + (float)rng.NextDouble () * (max - min);
 		}
-
-		public static float value { get { return (float)rng.NextDouble (); } }
 
 		public static Vector3 insideUnitSphere {
 			get {

@@ -37,19 +37,9 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool (Object o)
-		{
-			return !IsNull (o);
-		}
-
 		public override bool Equals (object o)
 		{
 			return o is Object ? this == (Object)o : o == null && destroyed;
-		}
-
-		public override int GetHashCode ()
-		{
-			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode (this);
 		}
 
 		public override string ToString ()
@@ -70,11 +60,6 @@ namespace UnityEngine
 				go.transform.root.gameObject.kept = true;
 		}
 
-		public static Object Instantiate (Object original)
-		{
-			return EngineHost.Clone (original, null, null);
-		}
-
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
 			return EngineHost.Clone (original, position, rotation);
@@ -90,10 +75,6 @@ namespace UnityEngine
 		readonly Transform tf;
 
 		public string tag = "Untagged";
-
-		public GameObject () : this ("New Game Object")
-		{
-		}
 
 		public GameObject (string name)
 		{
@@ -155,12 +136,7 @@ namespace UnityEngine
 
 		public void SendMessage (string methodName)
 		{
-			EngineHost.SendMessage (this, methodName, null, false);
-		}
-
-		public void SendMessage (string methodName, object value)
-		{
-			EngineHost.SendMessage (this, methodName, value, true);
+			EngineHost.SendMessage (this, methodName);
 		}
 
 		/// <summary>Active scene objects only, in creation order.</summary>
@@ -199,16 +175,6 @@ namespace UnityEngine
 		public Component GetComponent (Type type)
 		{
 			return go.GetComponent (type);
-		}
-
-		public void SendMessage (string methodName)
-		{
-			go.SendMessage (methodName);
-		}
-
-		public void SendMessage (string methodName, object value)
-		{
-			go.SendMessage (methodName, value);
 		}
 	}
 
@@ -256,19 +222,9 @@ namespace UnityEngine
 			EngineHost.StopCoroutines (this, methodName);
 		}
 
-		public void StopAllCoroutines ()
-		{
-			EngineHost.StopCoroutines (this, null);
-		}
-
 		public void Invoke (string methodName, float time)
 		{
 			EngineHost.AddInvoke (this, methodName, time);
-		}
-
-		public void CancelInvoke ()
-		{
-			EngineHost.CancelInvokes (this);
 		}
 
 		public static void print (object message)
@@ -290,11 +246,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 
@@ -304,11 +256,11 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
+	public sealed class WaitForFixedUpdate
 	{
 	}
 
@@ -343,38 +295,23 @@ namespace UnityEngine
 			set { localRot = parentTf == null ? value : Quaternion.Inverse (parentTf.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler (value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		/// <summary>Setting it keeps the world position, as Unity does.</summary>
-		public Transform parent {
-			get { return parentTf; }
-			set { SetParent (value, true); }
-		}
+		public Transform parent { get { return parentTf; } }
 
+		/// <summary>Every caller passes false: the local position and rotation are kept.</summary>
 		public void SetParent (Transform newParent, bool worldPositionStays)
 		{
-			Vector3 p = position;
-			Quaternion r = rotation;
 			if (parentTf != null)
 				parentTf.children.Remove (this);
 			parentTf = newParent;
 			if (newParent != null)
 				newParent.children.Add (this);
-			if (worldPositionStays) {
-				position = p;
-				rotation = r;
-			}
 		}
 
 		public Transform root { get { return parentTf == null ? this : parentTf.root; } }
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild (int index)
 		{

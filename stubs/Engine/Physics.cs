@@ -15,7 +15,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 
 		public Transform transform { get { return collider.transform; } }
@@ -53,7 +52,7 @@ namespace UnityEngine
 				float t = along - Mathf.Sqrt (c.radius * c.radius - d2);
 				if (t <= maxDistance && (!found || t < hitInfo.distance)) {
 					found = true;
-					hitInfo = new RaycastHit { collider = c, distance = t, point = origin + direction * t };
+					hitInfo = new RaycastHit { collider = c, distance = t };
 				}
 			}
 			return found;
@@ -107,7 +106,6 @@ namespace UnityEngine
 		Vector3? target;
 
 		public Vector3 destination {
-			get { return target ?? transform.position; }
 			set { target = value; }
 		}
 

@@ -39,7 +39,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
@@ -136,19 +135,11 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing is drawn, so a state set here has nothing to play.</summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, int> ints = new Dictionary<string, int> ();
-
 		public void SetInteger (string name, int value)
 		{
-			ints [name] = value;
-		}
-
-		public int GetInteger (string name)
-		{
-			int v;
-			return ints.TryGetValue (name, out v) ? v : 0;
 		}
 	}
 
@@ -196,16 +187,6 @@ namespace UnityEngine
 				: new Dictionary<string, string> ();
 		}
 
-		public static bool HasKey (string key)
-		{
-			return values.ContainsKey (key);
-		}
-
-		public static int GetInt (string key)
-		{
-			return GetInt (key, 0);
-		}
-
 		public static int GetInt (string key, int defaultValue)
 		{
 			int v;
@@ -215,26 +196,6 @@ namespace UnityEngine
 		public static void SetInt (string key, int value)
 		{
 			values [key] = value.ToString ();
-		}
-
-		public static string GetString (string key)
-		{
-			return GetString (key, "");
-		}
-
-		public static string GetString (string key, string defaultValue)
-		{
-			return values.ContainsKey (key) ? values [key] : defaultValue;
-		}
-
-		public static void SetString (string key, string value)
-		{
-			values [key] = value;
-		}
-
-		public static void DeleteAll ()
-		{
-			values.Clear ();
 		}
 
 		public static void Save ()

@@ -14,7 +14,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate (Action<bool> callback);
 	}
 }
@@ -31,11 +30,8 @@ namespace UnityEngine
 
 		sealed class LocalUser : ILocalUser
 		{
-			public bool authenticated { get; private set; }
-
 			public void Authenticate (Action<bool> callback)
 			{
-				authenticated = true;
 				Debug.Log ("Social: signed in");
 				callback (true);
 			}

@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads (AdMob) plugin: ads are never shown, each call is logged.
+// Stand-in for the Google Mobile Ads (AdMob) plugin: no ad is fetched or drawn; each call is only logged, such as
+// "AdMob: banner shown" where the plugin would show the banner.
 using System;
 using UnityEngine;
 

@@ -138,11 +138,6 @@ public static class ObjectPoolExtensions
 		ObjectPool.CreatePool(prefab);
 	}
 
-	public static void CreatePool<T>(this T prefab, int initialPoolSize) where T : Component
-	{
-		ObjectPool.CreatePool(prefab, initialPoolSize);
-	}
-
 	public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component
 	{
 		return ObjectPool.Spawn(prefab, position, rotation);

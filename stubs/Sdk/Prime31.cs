@@ -22,13 +22,6 @@ namespace Prime31
 
 	public class GoogleSkuInfo
 	{
-		public string productId { get; set; }
-		public string price { get; set; }
-
-		public override string ToString()
-		{
-			return "<GoogleSkuInfo> productId: " + productId + ", price: " + price;
-		}
 	}
 
 	public static class GoogleIABManager
