@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Enemy counts, health and rewards for the saved level. Made each time a spawn manager is activated; the counts
-/// of units still to spawn are taken off as generateEnemySpawnId draws them.
+/// Enemy counts, health and rewards for the saved level. Made each time a spawn manager is
+/// activated; the counts of units still to spawn are taken off as generateEnemySpawnId draws them.
 /// Growth: soldiers BASE_ENEMY_UNITS_T1 + 1 per level after the first; rockets (commandos),
 /// copters and tanks start at their BASE_ENEMY_UNITS_Tn on their BASE_LEVEL_ENEMY_Tn and gain 1
 /// every ENEMY_UNIT_ROTATION levels after it (0 below it); health grows 10% a level.
