@@ -90,6 +90,20 @@ public class Game
 			.Where (e => e != null && e.gameObject.activeInHierarchy && e.collider.enabled).ToList ();
 	}
 
+	/// <summary>The active bullets, in creation order.</summary>
+	public List<Bullet> Bullets ()
+	{
+		return EngineHost.SceneObjects.Select (go => go.GetComponent<Bullet> ()).Where (b => b != null && b.gameObject.activeSelf).ToList ();
+	}
+
+	/// <summary>A soldier at the middle tutorial point of the active spawn manager, 30 units ahead.</summary>
+	public EnemyScript SpawnAtTutorialPoint (bool invulnerable)
+	{
+		Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.SOLDIER, 2, false, invulnerable);
+		Frames (2);
+		return Enemies ().Last ();
+	}
+
 	public GameObject Object (string name)
 	{
 		return EngineHost.SceneObjects.Find (go => go.name == name);

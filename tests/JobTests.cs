@@ -322,11 +322,9 @@ public class JobTests
 		Game g = new Game ();
 		g.StartLevel (0.1f);
 		g.Get<Turret> ().enabled = false;
-		g.Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.SOLDIER, 2, false, false);
-		g.Frames (2);
-		EnemyScript soldier = g.Enemies ().Single ();
+		EnemyScript soldier = g.SpawnAtTutorialPoint (false);
 		g.Tap (soldier.transform.position);
-		Assert.Single (EngineHost.SceneObjects, go => go.activeSelf && go.GetComponent<Bullet> () != null);
+		Assert.Single (g.Bullets ());
 		g.Wait (1);
 		Assert.Equal (1 - STATCONSTANTS.gunAttack [0] / LMC.BASE_HEALTH_ENEMY_T1, soldier.healthBar.transform.localScale.x, 3);
 	}
@@ -339,8 +337,7 @@ public class JobTests
 		g.Get<PlayerScript> ().controlScript.enabled = false;
 		Turret turret = g.Get<Turret> ();
 		g.Tap (new Vector3 (20, 0, 0));
-		Assert.Contains (EngineHost.SceneObjects, go => go.activeSelf && go.GetComponent<Bullet> () != null
-			&& Vector3.Distance (go.transform.position, turret.gun.position) < 3);
+		Assert.Contains (g.Bullets (), b => Vector3.Distance (b.transform.position, turret.gun.position) < 3);
 		g.Wait (1);
 		Assert.True (Vector3.Dot (turret.transform.forward, Vector3.right) > 0.9f);
 	}

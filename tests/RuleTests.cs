@@ -106,13 +106,6 @@ public class RuleTests
 		Assert.Empty (g.Enemies ());
 	}
 
-	static EnemyScript SpawnAtTutorialPoint (Game g, bool invulnerable)
-	{
-		g.Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.SOLDIER, 2, false, invulnerable);
-		g.Frames (2);
-		return g.Enemies ().Last ();
-	}
-
 	[Fact]
 	public void CopterAndTankDeathsCountAndPay ()
 	{
@@ -141,7 +134,7 @@ public class RuleTests
 	{
 		Game g = new Game ();
 		g.StartLevel (0.1f);
-		EnemyScript enemy = SpawnAtTutorialPoint (g, true);
+		EnemyScript enemy = g.SpawnAtTutorialPoint (true);
 		enemy.setDamage (1000);
 		Assert.True (enemy.collider.enabled);
 		g.Press ("HudAirstrike");
@@ -156,7 +149,7 @@ public class RuleTests
 		PreferenceManager.setStoreTutorialShowin ();
 		g.Play ();
 		g.Press ("Continue");
-		EnemyScript enemy = SpawnAtTutorialPoint (g, true);
+		EnemyScript enemy = g.SpawnAtTutorialPoint (true);
 		g.Press ("HudAirstrike");
 		g.Frames (2);
 		Assert.False (enemy.collider.enabled);
@@ -167,7 +160,7 @@ public class RuleTests
 	{
 		Game g = new Game ();
 		g.StartLevel (0.1f);
-		EnemyScript enemy = SpawnAtTutorialPoint (g, false);
+		EnemyScript enemy = g.SpawnAtTutorialPoint (false);
 		int remaining = LMC.g_enemyUnitsRemaining;
 		enemy.setDamage (1000);
 		enemy.setDamage (1000);
@@ -506,8 +499,8 @@ public class RuleTests
 		g.StartLevel (0.1f);
 		Canon canon = g.Get<Canon> ();
 		canon.setFire (canon.transform);
-		EngineHost.SceneObjects.Select (go => go.GetComponent<Bullet> ()).First (b => b != null && b.gameObject.activeSelf).Recycle ();
-		EnemyScript enemy = SpawnAtTutorialPoint (g, false);
+		g.Bullets ().First ().Recycle ();
+		EnemyScript enemy = g.SpawnAtTutorialPoint (false);
 		g.Get<PlayerScript> ().controlScript.enabled = false;
 		Turret turret = g.Get<Turret> ();
 		turret.transform.LookAt (enemy.transform);
@@ -551,7 +544,7 @@ public class RuleTests
 		canon.mBulletPattern = Constants.Bullet_Pattern.FOLLOW;
 		canon.setFire (canon.transform);
 		g.Wait (0.3f);
-		Bullet follow = EngineHost.SceneObjects.Select (go => go.GetComponent<Bullet> ()).First (b => b != null && b.gameObject.activeSelf);
+		Bullet follow = g.Bullets ().First ();
 		Assert.True (Vector3.Dot (follow.transform.forward, target.transform.position.normalized) > 0.99f);
 		follow.Recycle ();
 		g.Get<EnemySpawnManager> ().tutorialSpawn (0, LMC.TANK, 0, false, false);
@@ -559,11 +552,11 @@ public class RuleTests
 		Canon tankGun = g.Get<EnemyTankScript> ().gun;
 		Func<float, int> shots = seconds => {
 			int count = 0;
-			List<GameObject> live = new List<GameObject> ();
+			List<Bullet> live = new List<Bullet> ();
 			for (int i = 0; i < seconds * 30; i++) {
 				g.Frames (1);
-				List<GameObject> now = EngineHost.SceneObjects.Where (go => go.activeSelf && go.GetComponent<Bullet> () != null).ToList ();
-				count += now.Count (go => !live.Contains (go));
+				List<Bullet> now = g.Bullets ();
+				count += now.Count (b => !live.Contains (b));
 				live = now;
 			}
 			return count;
