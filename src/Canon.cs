@@ -58,7 +58,7 @@ public class Canon : MonoBehaviour
 		// rotation.
 		BulletTransform = posTransform;
 		if (isFiredByPlayer) {
-			StartCoroutine ("Fire", startDelay);
+			Fire ();
 		} else {
 			StartCoroutine("continuousFire", startDelay);
 		}

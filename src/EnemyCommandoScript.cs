@@ -31,6 +31,7 @@ public class EnemyCommandoScript:EnemyScript
 		#else
 		GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":RocketSoldierKilled" + Constants.kill_count_rocket.ToString ());
 		#endif
+		StopCoroutine ("moveHead");
 		animator.SetInteger ("State", 3);
 	}
 	

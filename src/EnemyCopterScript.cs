@@ -13,7 +13,7 @@ public class EnemyCopterScript: EnemyScript
 		Constants.kill_count_copter++;
 		#if UNITY_EDITOR
 		#else
-		GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":TankKilled" + Constants.kill_count_copter.ToString ());
+		GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":CopterKilled" + Constants.kill_count_copter.ToString ());
 		#endif
 		StopCoroutine ("rotateAroundPlayer");
 		LeanTween.rotateY (this.gameObject, 1080, 3);

@@ -25,6 +25,7 @@ public class EnemySoldierScript:EnemyScript
 		anim.Play ();
 		if (pShowArrow) {
 			arrow.SetActive (true);
+			LeanTween.cancel (arrow);
 			LeanTween.moveLocalY (arrow, 3, 0.25f).setLoopPingPong ();			
 		}
 	}

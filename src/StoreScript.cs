@@ -37,10 +37,10 @@ public class StoreScript : MonoBehaviour
 	public StoreTutorial tutScript;
 	int c = 0;
 	// Use this for initialization
-	void Start ()
+	void Awake ()
 	{
-		// These are the scene positions captured once. The gun section's y is what OnPrevious
-		// slides back to.
+		// These are the scene positions captured once, before the first OnEnable slides the sections.
+		// The gun section's y is what OnPrevious slides back to.
 		OrignalGunSection = GunSection.gameObject.transform.position;
 		OrignalHealthSection = HealthAndPower.gameObject.transform.position;
 		OrignalSpecialPower = SpecialPowerSection.gameObject.transform.position;

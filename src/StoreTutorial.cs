@@ -195,6 +195,7 @@ public class StoreTutorial : MonoBehaviour
 		GA.API.Design.NewEvent ("StoreTutorialStart:IntroDialog1:Continue:GunUpgradeDialog:Continue:GunPressed:Upgrade:UpdateSuccessDialogUpgradeAirstrike:Continue:Next:Next:AirstrikeClicked:Upgrade");
 
 		Debug.Log ("Call Airstrike upgrade");
+		enableCollider (btnUpdate, false);
 		bg.gameObject.SetActive (true);
 		upgradePowerArrow.gameObject.SetActive (false);
 		tutorialCompletePanel.gameObject.SetActive (true);

@@ -60,6 +60,8 @@ public class JobTests
 		g.Press ("Store");
 		StoreScript store = g.Get<StoreScript> ();
 		Assert.Equal ("SELECT GUNS", store.Title.text);
+		g.Wait (1);
+		Assert.Equal (store.transform.position.y, store.GunSection.transform.position.y);
 		g.Press ("Next");
 		Assert.Equal ("UPGRADE PLAYER", store.Title.text);
 		g.Press ("Next");

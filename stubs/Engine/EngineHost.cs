@@ -222,7 +222,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo> ();
 
 		/// <summary>Looked up once per type, name and arity, since Start and Update are asked every frame.</summary>
-		static MethodInfo Find (Type type, string name, int maxParams)
+		internal static MethodInfo Find (Type type, string name, int maxParams)
 		{
 			string key = type.FullName + "." + name + "/" + maxParams;
 			MethodInfo found;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -201,8 +202,8 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine (this, routine, null);
 		}
 
-		/// <summary>Calls the method by name, passing the value only where it takes one, and runs what it
-		/// returns if that is an IEnumerator.</summary>
+		/// <summary>Starts the method by name, passing the value only where it takes one; as in Unity, a method
+		/// that returns no IEnumerator can't be started.</summary>
 		public Coroutine StartCoroutine (string methodName)
 		{
 			return StartCoroutine (methodName, null);
@@ -210,8 +211,9 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine (string methodName, object value)
 		{
-			object result;
-			if (!EngineHost.Call (this, methodName, value, value != null, out result))
+			object result = null;
+			MethodInfo m = EngineHost.Find (GetType (), methodName, value != null ? 1 : 0);
+			if (m == null || m.ReturnType != typeof(IEnumerator) || !EngineHost.Call (this, methodName, value, value != null, out result))
 				Debug.LogError ("Coroutine '" + methodName + "' couldn't be started!");
 			IEnumerator routine = result as IEnumerator;
 			return routine == null ? null : EngineHost.StartCoroutine (this, routine, methodName);

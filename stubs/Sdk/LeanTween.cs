@@ -101,6 +101,12 @@ public static class LeanTween
 		return Add(gameObject, LTDescr.Kind.RotateY, new Vector3(to, 0f, 0f), time);
 	}
 
+	// Stops every tween on the object where it stands.
+	public static void cancel(GameObject gameObject)
+	{
+		tweens.RemoveAll(d => d.target == gameObject);
+	}
+
 	private static LTDescr Add(GameObject gameObject, LTDescr.Kind kind, Vector3 to, float time)
 	{
 		LTDescr d = new LTDescr();
