@@ -125,11 +125,11 @@ public class Canon : MonoBehaviour
 		// Player follow shots are skipped when no object is tagged enemy. Enemy follow shots
 		// always aim at the Player tag.
 		if (isFiredByPlayer) {
-			target = GameObject.FindGameObjectWithTag("enemy");
+			target = GameObject.FindGameObjectWithTag(Constants.T_ENEMY);
 			if(target == null)
 				return;
 		} else {
-			target = GameObject.FindGameObjectWithTag("Player").gameObject;
+			target = GameObject.FindGameObjectWithTag(Constants.T_PLAYER);
 		}
 		
 		Bullet bullet = getBullet();

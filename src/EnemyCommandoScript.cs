@@ -11,7 +11,7 @@ public class EnemyCommandoScript:EnemyScript
 	public override void OnStartingFire ()
 	{		
 		baseGunScale = gunObject.transform.localScale;
-		animator.SetInteger ("State", 2);
+		animator.SetInteger ("State", ANIMSTATES.SOLDIER.FIRE);
 		StartCoroutine ("moveHead");
 
 	}
@@ -32,7 +32,7 @@ public class EnemyCommandoScript:EnemyScript
 		GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":RocketSoldierKilled" + Constants.kill_count_rocket.ToString ());
 		#endif
 		StopCoroutine ("moveHead");
-		animator.SetInteger ("State", 3);
+		animator.SetInteger ("State", ANIMSTATES.SOLDIER.DEATH);
 	}
 	
 	private IEnumerator moveHead ()

@@ -127,10 +127,10 @@ public class EnemySpawnManager : MonoBehaviour
             {
                 if (tutorialEnemyCounter < TUTORIAL_ENEMIES)
                 {
-                    spawnEnemy(1);
+                    spawnEnemy(LMC.SOLDIER);
                   // A random wait of 3.00 to 5.50 seconds, read as hundredths, before the next
                   // spawn.
-                  spawnTimer =  Methods.getRandomNumber(300,550)/100f;
+                  spawnTimer =  Methods.getRandomNumber(LMC.ENEMY_INTERVAL_MIN, LMC.ENEMY_INTERVAL_MAX)/100f;
                 }
                 tutorialEnemyCounter++;
             }
@@ -180,7 +180,7 @@ public class EnemySpawnManager : MonoBehaviour
             {
                 // An id of -1 spawns a whole squad in one tick; other ids spawn one unit.
                 spawnEnemy(levelManagerScript.generateEnemySpawnId());
-                spawnTimer = Methods.getRandomNumber(300, 550) / 100f;
+                spawnTimer = Methods.getRandomNumber(LMC.ENEMY_INTERVAL_MIN, LMC.ENEMY_INTERVAL_MAX) / 100f;
             }
             yield return new WaitForSeconds(spawnTimer);
         }
@@ -207,12 +207,12 @@ public class EnemySpawnManager : MonoBehaviour
         switch (pEnemyType)
         {
 
-            case 1:
+            case LMC.SOLDIER:
                 EnemySoldierScript tempSoldier = ObjectPoolExtensions.Spawn<EnemySoldierScript>(simpleSoldierPrefab, getFixedSpawnPoint());
                 tempSoldier.playStepSound();
                 // The first call sets health and value; the second sets the arrow flag, so both
                 // are needed.
-                tempSoldier.onSpawn(levelManagerScript.getEnemyHealth(1), 10);
+                tempSoldier.onSpawn(levelManagerScript.getEnemyHealth(LMC.SOLDIER), 10);
                 tempSoldier.onSpawn(false);
                 
                 enemyList.Add(tempSoldier);
@@ -222,26 +222,26 @@ public class EnemySpawnManager : MonoBehaviour
 
 
             // Commandos give 11 here but 15 through the positioned overload.
-            case 4:
+            case LMC.ROCKET:
                 EnemyCommandoScript tempCommando = ObjectPoolExtensions.Spawn<EnemyCommandoScript>(commandoPrefab, getFixedSpawnPoint());
-                tempCommando.onSpawn(levelManagerScript.getEnemyHealth(4), 11);
+                tempCommando.onSpawn(levelManagerScript.getEnemyHealth(LMC.ROCKET), 11);
                 enemyList.Add(tempCommando);
                 break;
 
 
-            case 2:
+            case LMC.TANK:
                 EnemyTankScript tempTank = ObjectPoolExtensions.Spawn<EnemyTankScript>(tankPrefab, getFixedTankSpawnPoint());
-                tempTank.onTankSpawn(levelManagerScript.getEnemyHealth(2), 20);
+                tempTank.onTankSpawn(levelManagerScript.getEnemyHealth(LMC.TANK), 20);
                 enemyList.Add(tempTank);
                 break;
 
 
-            case 3:
+            case LMC.COPTER:
                 EnemyCopterScript tempCopter = ObjectPoolExtensions.Spawn<EnemyCopterScript>(helicopterPrefab, getFixedCopterSpawnPoint());
-                tempCopter.onCopterSpawn(levelManagerScript.getEnemyHealth(3), COMMON_SPAWN_POINT);
+                tempCopter.onCopterSpawn(levelManagerScript.getEnemyHealth(LMC.COPTER), COMMON_SPAWN_POINT);
                 enemyList.Add(tempCopter);
                 break;
-            case -1:
+            case LMC.SQUAD:
                 int[] enemySquad = levelManagerScript.getEnemySquad();
                 // Re-checks the cap before each member, so a squad can be cut short partway.
                 for (int i = 0; i < enemySquad.Length; i++)
@@ -268,11 +268,11 @@ public class EnemySpawnManager : MonoBehaviour
         switch (pEnemyType)
         {
 
-            case 1:
+            case LMC.SOLDIER:
                 EnemySoldierScript tempSoldier = ObjectPoolExtensions.Spawn<EnemySoldierScript>(simpleSoldierPrefab, pPos);
                 tempSoldier.Invulnerable = isInvul;
                 tempSoldier.playStepSound();
-                tempSoldier.onSpawn(levelManagerScript.getEnemyHealth(1), 10);
+                tempSoldier.onSpawn(levelManagerScript.getEnemyHealth(LMC.SOLDIER), 10);
                 tempSoldier.onSpawn(pShowArrow);
                 
                 enemyList.Add(tempSoldier);
@@ -281,27 +281,27 @@ public class EnemySpawnManager : MonoBehaviour
 
 
 
-            case 4:
+            case LMC.ROCKET:
                 EnemyCommandoScript tempCommando = ObjectPoolExtensions.Spawn<EnemyCommandoScript>(commandoPrefab, pPos);
-                tempCommando.onSpawn(levelManagerScript.getEnemyHealth(4), 15);
+                tempCommando.onSpawn(levelManagerScript.getEnemyHealth(LMC.ROCKET), 15);
                 enemyList.Add(tempCommando);
                 break;
 
 
-            case 2:
+            case LMC.TANK:
                 // Tanks and copters ignore pPos and use their fixed spawn points.
                 EnemyTankScript tempTank = ObjectPoolExtensions.Spawn<EnemyTankScript>(tankPrefab, getFixedTankSpawnPoint());
-                tempTank.onTankSpawn(levelManagerScript.getEnemyHealth(2), 20);
+                tempTank.onTankSpawn(levelManagerScript.getEnemyHealth(LMC.TANK), 20);
                 enemyList.Add(tempTank);
                 break;
 
 
-            case 3:
+            case LMC.COPTER:
                 EnemyCopterScript tempCopter = ObjectPoolExtensions.Spawn<EnemyCopterScript>(helicopterPrefab, getFixedCopterSpawnPoint());
-                tempCopter.onCopterSpawn(levelManagerScript.getEnemyHealth(3), COMMON_SPAWN_POINT);
+                tempCopter.onCopterSpawn(levelManagerScript.getEnemyHealth(LMC.COPTER), COMMON_SPAWN_POINT);
                 enemyList.Add(tempCopter);
                 break;
-            case -1:
+            case LMC.SQUAD:
                 int[] enemySquad = levelManagerScript.getEnemySquad();
                 for (int i = 0; i < enemySquad.Length; i++)
                 {
@@ -323,7 +323,7 @@ public class EnemySpawnManager : MonoBehaviour
         LMC.g_enemyUnitsRemaining += 5;
         for (int i = 0; i <5; i++)
         {
-            spawnEnemy(1);
+            spawnEnemy(LMC.SOLDIER);
         }
     }
 
@@ -355,12 +355,12 @@ public class EnemySpawnManager : MonoBehaviour
         if (pos < 5)
         {
             side = UnityEngine.Random.Range(0, 10) > 4 ? -1 : 1;
-            posi = new Vector3(UnityEngine.Random.Range(-50f, COMMON_SPAWN_POINT), -1.2f, COMMON_SPAWN_POINT * side);
+            posi = new Vector3(UnityEngine.Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT), -1.2f, COMMON_SPAWN_POINT * side);
         }
         else
         {
             side = UnityEngine.Random.Range(0, 10) > 4 ? -1 : 1;
-            posi = new Vector3(COMMON_SPAWN_POINT * side, -1.2f, UnityEngine.Random.Range(-50f, COMMON_SPAWN_POINT));
+            posi = new Vector3(COMMON_SPAWN_POINT * side, -1.2f, UnityEngine.Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT));
         }
 
         return posi;
@@ -375,12 +375,12 @@ public class EnemySpawnManager : MonoBehaviour
         if (pos < 5)
         {
             side = UnityEngine.Random.Range(0, 10) > 4 ? -1 : 1;
-            posi = new Vector3(UnityEngine.Random.Range(-50f, COMMON_SPAWN_POINT), 10, COMMON_SPAWN_POINT * side);
+            posi = new Vector3(UnityEngine.Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT), 10, COMMON_SPAWN_POINT * side);
         }
         else
         {
             side = UnityEngine.Random.Range(0, 10) > 4 ? -1 : 1;
-            posi = new Vector3(COMMON_SPAWN_POINT * side, 10, UnityEngine.Random.Range(-50f, COMMON_SPAWN_POINT));
+            posi = new Vector3(COMMON_SPAWN_POINT * side, 10, UnityEngine.Random.Range(-COMMON_SPAWN_POINT, COMMON_SPAWN_POINT));
         }
 
         return posi;
@@ -395,7 +395,7 @@ public class EnemySpawnManager : MonoBehaviour
         if (levelManagerScript.getBossStatus() == true)
         {
 
-            returnCash += (int)(levelManagerScript.getEnemyHealth(5));
+            returnCash += (int)(levelManagerScript.getEnemyHealth(LMC.BOSS));
         }
         return returnCash;
     }

@@ -23,7 +23,7 @@ public class GameState : MonoBehaviour
 		GA.API.Design.NewEvent ("SplashStart:LoadingStart");
 		PlayGamesPlatform.DebugLogEnabled = false;
 		PlayGamesPlatform.Activate ();
-		AdManager.ShowPHContent ("game_launch");
+		AdManager.ShowPHContent (AdManager.PH_GAMELAUNCH);
 		AdManager.RequestAdmobBanner ();
 		AdManager.RequestAdMobInterstitial ();
 
@@ -41,7 +41,7 @@ public class GameState : MonoBehaviour
 
 	void loadGameplayScene ()
 	{
-		Application.LoadLevel ("Menus");
+		Application.LoadLevel (Constants.SceneName.Menu);
 	}
 
 	void OnApplicationPause (bool pauseStatus)
@@ -61,7 +61,7 @@ public class GameState : MonoBehaviour
 
 				if (shownOnce == false) {
 					shownOnce = true;
-					AdManager.ShowPHContent ("game_resume");
+					AdManager.ShowPHContent (AdManager.PH_GAMERESUME);
 					
 				} else {
 					shownOnce = false;
@@ -117,7 +117,7 @@ public class GameState : MonoBehaviour
 					
 				} else {
 					// Any scene state not listed above returns to the menus.
-					Application.LoadLevel ("Menus");
+					Application.LoadLevel (Constants.SceneName.Menu);
 				}
 			}
 		}

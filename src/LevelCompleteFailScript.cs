@@ -67,7 +67,7 @@ public class LevelCompleteFailScript : MonoBehaviour
 			}
 		}
         setValues();
-        AdManager.ShowPHContent("level_complete");
+        AdManager.ShowPHContent(AdManager.PH_LEVELCOMPLETE);
         AdManager.ShowAdmobInterstitial();
         Constants.Current_Scene = Constants.Android_Scene.LEVELFAILCOMPLETE;
 		int newlevel = PreferenceManager.getLevelNumber();
@@ -100,7 +100,7 @@ public class LevelCompleteFailScript : MonoBehaviour
     {
         float pHealth = player.getHealth();
 
-        spawnManager = GameObject.FindGameObjectWithTag("SpawnManager").GetComponent<EnemySpawnManager>();
+        spawnManager = GameObject.FindGameObjectWithTag(Constants.T_SPAWNMANAGER).GetComponent<EnemySpawnManager>();
         var tempCashValue = Constants.killBonus + (Constants.isGameOver ? 0 : spawnManager.getLevelManager().calculateStageCompletionCash());
         var tempCoinValue = spawnManager.getLevelManager().calculateStagebonus(pHealth);
 		
@@ -152,7 +152,7 @@ public class LevelCompleteFailScript : MonoBehaviour
         Methods.resumeGame();
         Constants.Current_Scene = Constants.Android_Scene.LOADING;
         AdManager.RequestAdMobInterstitial();
-        Application.LoadLevel("LoadingScene");
+        Application.LoadLevel(Constants.SceneName.Loading);
     }
 
     public void OnNext()

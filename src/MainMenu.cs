@@ -23,7 +23,7 @@ public class MainMenu : MonoBehaviour
         // during them sees MENU.
         Constants.Current_Scene = Constants.Android_Scene.MENU;
         AdManager.ShowAdmobBanner();
-        AdManager.ShowPHContent("main_menu");
+        AdManager.ShowPHContent(AdManager.PH_MAINMENU);
 		// Silent sign-in at startup; on success the sign-in button is hidden, on failure it stays
 		// so the player can retry.
 		Social.localUser.Authenticate((bool result) => {
@@ -44,7 +44,7 @@ public class MainMenu : MonoBehaviour
 		GA.API.Design.NewEvent( "SplashStart:LoadingStart:LoadingEnd:MainMenuScreen:PlayButtonMainMenu");
         // Goes through the loading scene rather than loading gameplay directly.
         Constants.Current_Scene = Constants.Android_Scene.LOADING;
-        Application.LoadLevel("LoadingScene");
+        Application.LoadLevel(Constants.SceneName.Loading);
     }
     public void OnStoreButtonPressed()
     {

@@ -49,7 +49,7 @@ public class StoreScript : MonoBehaviour
 	void OnEnable ()
 	{
 		CoinBuyPanel.SetActive (false);
-		AdManager.ShowPHContent ("store_open");
+		AdManager.ShowPHContent (AdManager.PH_STOREOPEN);
 		// When the tutorial was already shown, it is hidden and its colliders are re-enabled.
 		// Otherwise the tutorial overlay is started.
 		if (PreferenceManager.getStoreTutorialShown ()) {
@@ -100,7 +100,7 @@ public class StoreScript : MonoBehaviour
 		// scene as current.
 		if (Constants.StoreFromMenu) {
 			Constants.Current_Scene = Constants.Android_Scene.LOADING;
-			Application.LoadLevel ("LoadingScene");
+			Application.LoadLevel (Constants.SceneName.Loading);
 		} else {
 			Constants.Current_Scene = Constants.Android_Scene.GAMEPLAY;
 			GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:PlayButton");
@@ -127,13 +127,13 @@ public class StoreScript : MonoBehaviour
 		} else if (SelectedValue == 2) {
 			reqValue = getAirstrikeCost ();
 			if (PreferenceManager.getPlayerCoins () >= reqValue) {
-				PreferenceManager.upgradeAirStrikeLevel (1);
+				PreferenceManager.upgradeAirStrikeLevel (SC.SPECIAL_POWER_STEP);
 				PreferenceManager.decrementPlayerCoins (reqValue);
 				// The price is refreshed after the level rises so the panel shows the cost of the
 				// following upgrade.
 				setPriceAndImage (StoreScript.COIN, getAirstrikeCost ());
 				updateCashCoin ();
-				setCurrentAndNext (PreferenceManager.getAirStrikeLevel (), 1);
+				setCurrentAndNext (PreferenceManager.getAirStrikeLevel (), SC.SPECIAL_POWER_STEP);
 
 				// While the tutorial is running, the tutorial is notified instead of an analytics
 				// event being sent.
@@ -163,11 +163,11 @@ public class StoreScript : MonoBehaviour
 		} else if (SelectedValue == 3) {
 			reqValue = getInvulCost ();
 			if (PreferenceManager.getPlayerCoins () >= reqValue) {
-				PreferenceManager.upgradeInvisiabilityLevel (1);
+				PreferenceManager.upgradeInvisiabilityLevel (SC.SPECIAL_POWER_STEP);
 				PreferenceManager.decrementPlayerCoins (reqValue);
 				setPriceAndImage (StoreScript.COIN, getInvulCost ());
 				updateCashCoin ();
-				setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), 1);
+				setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), SC.SPECIAL_POWER_STEP);
 				GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:UpgradePlayer:Upgrade:Invulnerability");
 
 			} else {
@@ -182,11 +182,11 @@ public class StoreScript : MonoBehaviour
 				reqValue = getMineCost ();
 				if (PreferenceManager.getPlayerCoins () >= reqValue) {
 					GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:UpgradePlayer:Upgrade:Mines");
-					PreferenceManager.upgradeMinesLevel (1);
+					PreferenceManager.upgradeMinesLevel (SC.SPECIAL_POWER_STEP);
 					PreferenceManager.decrementPlayerCoins (reqValue);
 					setPriceAndImage (StoreScript.COIN, getMineCost ());
 					updateCashCoin ();
-					setCurrentAndNext (PreferenceManager.getMinesLevel (), 1);
+					setCurrentAndNext (PreferenceManager.getMinesLevel (), SC.SPECIAL_POWER_STEP);
 
 				} else {
 					Constants.CashSelected = false;
@@ -200,11 +200,11 @@ public class StoreScript : MonoBehaviour
 			reqValue = getHealthCost ();
 				if (PreferenceManager.getPlayerCash () >= reqValue) {
 					GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:UpgradePlayer:Upgrade:Health");
-					PreferenceManager.UpdatePlayerHealth (10);
+					PreferenceManager.UpdatePlayerHealth (SC.HEALTH_STEP);
 					PreferenceManager.decrementPlayerCash (reqValue);
 					setPriceAndImage (StoreScript.CASH, getHealthCost ());
 					updateCashCoin ();
-					setCurrentAndNext (PreferenceManager.getPlayeHealth (), 10);
+					setCurrentAndNext (PreferenceManager.getPlayeHealth (), SC.HEALTH_STEP);
 				} else {
 				Constants.CashSelected = true;
 					CoinBuyPanel.SetActive (true);
@@ -218,11 +218,11 @@ public class StoreScript : MonoBehaviour
 				reqValue = getPowerCost ();
 				if (PreferenceManager.getPlayerCoins () >= reqValue) {
 					GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:UpgradePlayer:Upgrade:PowerCapacity");
-					PreferenceManager.UpdatePlayerPower (20);
+					PreferenceManager.UpdatePlayerPower (SC.POWER_STEP);
 					PreferenceManager.decrementPlayerCoins (reqValue);
 					setPriceAndImage (StoreScript.COIN, getPowerCost ());
 					updateCashCoin ();
-					setCurrentAndNext (PreferenceManager.getPlayePower (), 20);
+					setCurrentAndNext (PreferenceManager.getPlayePower (), SC.POWER_STEP);
 				} else {
 
 				Constants.CashSelected = false;
@@ -576,7 +576,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("AIRSTRIKE", "");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getAirStrikeLevel (), 1);
+		setCurrentAndNext (PreferenceManager.getAirStrikeLevel (), SC.SPECIAL_POWER_STEP);
 		SelectedValue = 2;
 		if (!PreferenceManager.getStoreTutorialShown ()) {
 			if (OnAirstrikePressed != null) {
@@ -591,7 +591,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("INVULNERABILITY", "Enemy hit has no\neffect");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), 1);
+		setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), SC.SPECIAL_POWER_STEP);
 		SelectedValue = 3;
 	}
 
@@ -601,7 +601,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("MINES", "");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getMinesLevel (), 1);
+		setCurrentAndNext (PreferenceManager.getMinesLevel (), SC.SPECIAL_POWER_STEP);
 		SelectedValue = 4;
 	}
 
@@ -611,7 +611,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("Player Health", "Increase in-game player\nhealth");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getPlayeHealth (), 10);
+		setCurrentAndNext (PreferenceManager.getPlayeHealth (), SC.HEALTH_STEP);
 		SelectedValue = 5;
 	}
 
@@ -621,7 +621,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("Power Capacity", "Increase in-game power\ncapacity");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getPlayePower (), 20);
+		setCurrentAndNext (PreferenceManager.getPlayePower (), SC.POWER_STEP);
 		SelectedValue = 6;
 	}
 
@@ -654,33 +654,33 @@ public class StoreScript : MonoBehaviour
 	{
 		// Each 10 health above 100 adds 50 cash, and the division truncates. For example, 100
 		// gives 50, 120 gives 150, and 115 still gives 100.
-		return 50 + (((PreferenceManager.getPlayeHealth () - 100) / 10) * 50);
+		return SC.HEALTH_BASE_COST + (((PreferenceManager.getPlayeHealth () - SC.INITIAL_HEALTH) / SC.HEALTH_STEP) * SC.HEALTH_STEP_COST);
 	}
 
 	public int getPowerCost ()
 	{
 		// Each 20 power above 100 adds 10 coins. For example, 100 gives 10 and 140 gives 30.
-		return 10 + (((PreferenceManager.getPlayePower () - 100) / 20) * 10);
+		return SC.POWER_BASE_COST + (((PreferenceManager.getPlayePower () - SC.INITIAL_POWER) / SC.POWER_STEP) * SC.POWER_STEP_COST);
 	}
 	
 	public int getAirstrikeCost ()
 	{
 		// The cost grows with the level times a stepped multiplier. Level 0 gives 7, level 5 gives
 		// 7+5*2=17, level 6 gives 7+6*3=25, and level 12 gives 7+12*4=55.
-		return 7 + (PreferenceManager.getAirStrikeLevel () * getPowerCoinStep (PreferenceManager.getAirStrikeLevel ()));
+		return SC.BASE_PRICE_AIRSTRIKE + (PreferenceManager.getAirStrikeLevel () * getPowerCoinStep (PreferenceManager.getAirStrikeLevel ()));
 	}
 	
 	public int getMineCost ()
 	{
 		// This follows the same curve as the airstrike cost from a base of 9. For example, level 3
 		// gives 9+3*2=15.
-		return 9 + (PreferenceManager.getMinesLevel () * getPowerCoinStep (PreferenceManager.getMinesLevel ()));
+		return SC.BASE_PRICE_MINE + (PreferenceManager.getMinesLevel () * getPowerCoinStep (PreferenceManager.getMinesLevel ()));
 	}
 	
 	public int getInvulCost ()
 	{
 		// This follows the same curve from a base of 11. For example, level 8 gives 11+8*3=35.
-		return 11 + (PreferenceManager.getInvisiabilityLevel () * getPowerCoinStep (PreferenceManager.getInvisiabilityLevel ()));
+		return SC.BASE_PRICE_INVUL + (PreferenceManager.getInvisiabilityLevel () * getPowerCoinStep (PreferenceManager.getInvisiabilityLevel ()));
 	}
 	
 	public void setTitleAndDetail (string title, string detail)
@@ -722,19 +722,19 @@ public class StoreScript : MonoBehaviour
 	/// </summary>
 	int getPowerCoinStep (int powerLevel)
 	{
-		if (powerLevel < 6)
-			return 2;
-		else if (powerLevel < 12)
-			return 3;
+		if (powerLevel < SC.P_LEVEL_2)
+			return SC.PRICE_STEPPING_POWER_PRIMARY;
+		else if (powerLevel < SC.P_LEVEL_3)
+			return SC.PRICE_STEPPING_POWER_INTERMEDIATE;
 		else
-			return 4;
+			return SC.PRICE_STEPPING_POWER_ADVANCED;
 	}
 
 	public void checkGunsUnlocked ()
 	{
 		// Locks must hold at least 4 entries, one per gun id 1 to 4. A lock is shown while its gun
 		// is locked.
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < STATCONSTANTS.TOTAL_GUNS; i++) {
 			Locks [i].SetActive (!PreferenceManager.getIsGunUnLocked (i + 1));
 		}
 	}
@@ -745,7 +745,7 @@ public class StoreScript : MonoBehaviour
 		bool find = false;
 		// Only the marker whose index matches the selected gun id is shown. An id outside 1 to 4
 		// hides them all.
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < STATCONSTANTS.TOTAL_GUNS; i++) {
 			if (PreferenceManager.getSelectedGun () == (i + 1)) {
 				Selected [i].SetActive (true);
 				find = true;

@@ -14,7 +14,7 @@ public class SwitchScreenScript : MonoBehaviour
 		// Set before loading so the Android back handler in GameState ignores Escape while
 		// loading.
 		Constants.Current_Scene = Constants.Android_Scene.LOADING;
-		Application.LoadLevel ("Zombies Driving 01");
+		Application.LoadLevel (Constants.SceneName.Gameplay);
 	}
 
 	//->Update

@@ -87,7 +87,7 @@ public class TutorialScript : MonoBehaviour {
 		case 1:
 			AdManager.GA_GameplayTutorial_String += ":MgSoldierKilled1";
 			AdManager.LogGAEvent (AdManager.GA_GameplayTutorial_String);
-			spawnManager.tutorialSpawn (1.0f, 1, 2,true,false);
+			spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 2,true,false);
 			break;
 
 		case 2:
@@ -103,9 +103,9 @@ public class TutorialScript : MonoBehaviour {
 			AdManager.GA_GameplayTutorial_String += ":MgSoldierKilled3";
 			AdManager.LogGAEvent (AdManager.GA_GameplayTutorial_String);
 
-			spawnManager.tutorialSpawn (1.0f, 1, 2,false,true);
-			spawnManager.tutorialSpawn (1.0f, 1, 3,false,true);
-			spawnManager.tutorialSpawn (1.0f, 1, 4,false,true);
+			spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 2,false,true);
+			spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 3,false,true);
+			spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 4,false,true);
 			showAirstrikeDialog ();
 			break;
 		case 4:
@@ -167,7 +167,7 @@ public class TutorialScript : MonoBehaviour {
 		player.controlScript.isMovementDisabled=false;
 		hud.OnResumePressed();
 
-		spawnManager.tutorialSpawn (0.75f, 1, 2,true,false);
+		spawnManager.tutorialSpawn (0.75f, LMC.SOLDIER, 2,true,false);
 
 
 
@@ -194,7 +194,7 @@ public class TutorialScript : MonoBehaviour {
 		moveLeftDialog.gameObject.SetActive (false);
 		bg.gameObject.SetActive (false);
 		hud.OnResumePressed ();
-		spawnManager.tutorialSpawn (1.0f, 1, 0,true,false);
+		spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 0,true,false);
 
 	}
 
@@ -272,7 +272,7 @@ public class TutorialScript : MonoBehaviour {
 		AdManager.LogGAEvent (AdManager.GA_GameplayTutorial_String);
 		hud.OnResumePressed ();
 		refillArrow.gameObject.SetActive (false);
-		spawnManager.tutorialSpawn (1.0f, 1, 2,true,false);
+		spawnManager.tutorialSpawn (1.0f, LMC.SOLDIER, 2,true,false);
 	}
 	public void showInsctructionDialog ()
 	{
