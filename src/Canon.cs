@@ -22,7 +22,7 @@ public class Canon : MonoBehaviour
 	private void Start()
 	{
 		if (isFiredByPlayer) {
-			setBulletDmaage ();
+			setBulletDamage ();
 		}
 		if (isTriggerOn) {
 			triggerOn ();
@@ -145,7 +145,7 @@ public class Canon : MonoBehaviour
 		return bullet;
 	}
 
-	private void setBulletDmaage()
+	private void setBulletDamage()
 	{
 		mBulletDamage = PreferenceManager.getAirGunAttack (Constants.currentSelectedGunAttack);
 	}

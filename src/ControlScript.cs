@@ -13,7 +13,7 @@ public class ControlScript : MonoBehaviour
 	void Start ()
 	{
 		// The gameplay tutorial frees turning only once its touch dialog is dismissed.
-		isMovementDisabled = !PreferenceManager.getGameTutorialShowin ();
+		isMovementDisabled = !PreferenceManager.getGameTutorialShown ();
 	}
 
 	void Update ()

@@ -47,9 +47,9 @@ public class EnemyCopterScript: EnemyScript
 		}
 	}
 
-	public void onCopterSpawn (float pHealth, float pStopDistace)
+	public void onCopterSpawn (float pHealth, float pStopDistance)
 	{
-		onSpawn (pHealth, pStopDistace);
+		onSpawn (pHealth, pStopDistance);
 		particles.emit = false;
 	}
 }

@@ -53,7 +53,7 @@ public class EnemyScript : MonoBehaviour
 	{
 	}
 
-	public void onSpawn (float pHealth, float pStopDistamce)
+	public void onSpawn (float pHealth, float pStopDistance)
 	{
 		// Every spawn is counted. Once the count exceeds Constants.totalEnemies, the object is
 		// destroyed; Destroy takes effect at the end of the frame.
@@ -64,7 +64,7 @@ public class EnemyScript : MonoBehaviour
 
 		// Both are reset together so the health bar ratio starts at 1.
 		MAX_HEALTH = health = pHealth;
-		stopDistance = pStopDistamce;
+		stopDistance = pStopDistance;
 		isAlive = true;
 		isFiring = false;
 		healthBar.transform.localScale = Vector3.one;
@@ -157,10 +157,10 @@ public class EnemyScript : MonoBehaviour
 	
 	private void OnTriggerEnter (Collider collider)
 	{
-		// Hits are identified by collider name, not tag. When getGameTutorialShowin() is false, an
+		// Hits are identified by collider name, not tag. When getGameTutorialShown() is false, an
 		// airstrike clears invulnerability first so its damage lands.
 		if (collider.name.Equals (Constants.N_A_EXPLOSION)) {
-			if (!PreferenceManager.getGameTutorialShowin ()) {
+			if (!PreferenceManager.getGameTutorialShown ()) {
 				Invulnerable = false;
 			}
 			setDamage (Constants.AIRSTRIKE_DAMAGE);

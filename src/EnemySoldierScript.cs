@@ -56,7 +56,7 @@ public class EnemySoldierScript:EnemyScript
 		HeadArea.SetActive (false);
 		Constants.killBonus += Methods.getRandomNumber (STATCONSTANTS.BONUS_SOLDIER_MIN, STATCONSTANTS.BONUS_SOLDIER_MAX);
 		Constants.kill_count_soldier++;
-		if (PreferenceManager.getGameTutorialShowin ()) {
+		if (PreferenceManager.getGameTutorialShown ()) {
 			#if UNITY_EDITOR
 			#else
 			GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":MgSoldierKilled" + Constants.kill_count_soldier.ToString ());

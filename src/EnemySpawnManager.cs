@@ -98,7 +98,7 @@ public class EnemySpawnManager : MonoBehaviour
 
         // Before the tutorial has been seen, only the tutorial's 7 enemies count and the normal
         // spawn routine is not started; tutorial spawning begins on onTutorialSpawning.
-        if (PreferenceManager.getGameTutorialShowin() == false)
+        if (PreferenceManager.getGameTutorialShown() == false)
         {
             LMC.g_enemyUnitsRemaining = TUTORIAL_ENEMIES;
         }

@@ -31,7 +31,7 @@ public class GameState : MonoBehaviour
 		// session.
 		DontDestroyOnLoad (gameObject);
 		// Short delay lets the start-up calls run before the menu scene replaces this one.
-		Invoke ("loadGameplayScene", 0.1f);
+		Invoke ("loadMenuScene", 0.1f);
 
 
 
@@ -39,7 +39,7 @@ public class GameState : MonoBehaviour
 
 	}
 
-	void loadGameplayScene ()
+	void loadMenuScene ()
 	{
 		Application.LoadLevel (Constants.SceneName.Menu);
 	}

@@ -51,7 +51,7 @@ public class HudScript : MonoBehaviour
 		resetPowers ();
 		Constants.Current_Scene = Constants.Android_Scene.GAMEPLAY;
 		// After the gameplay tutorial, every game starts in the store; the tutorial starts the first level itself.
-		if (PreferenceManager.getGameTutorialShowin ()) {
+		if (PreferenceManager.getGameTutorialShown ()) {
 			Constants.StoreFromMenu = false;
 			Constants.Current_Scene = Constants.Android_Scene.STORE;
 			store.SetActive (true);
@@ -114,7 +114,7 @@ public class HudScript : MonoBehaviour
 
 	public void resetPowers ()
 	{
-		power = PreferenceManager.getPlayePower ();
+		power = PreferenceManager.getPlayerPower ();
 		airstrike.SetActive (false);
 		player.isInvulnerable = false;
 	}
@@ -150,7 +150,7 @@ public class HudScript : MonoBehaviour
 	{
 		if (usePower ()) {
 			player.isInvulnerable = true;
-			Invoke ("endInvulnerability", INVULNERABILITY_BASE_TIME + PreferenceManager.getInvisiabilityLevel ());
+			Invoke ("endInvulnerability", INVULNERABILITY_BASE_TIME + PreferenceManager.getInvulnerabilityLevel ());
 		}
 	}
 
@@ -195,7 +195,7 @@ public class HudScript : MonoBehaviour
 	{
 		if (!lvlCompleteObject.activeSelf && PreferenceManager.getPlayerCoins () >= STATCONSTANTS.POWER_REFILL_PRICE) {
 			PreferenceManager.decrementPlayerCoins (STATCONSTANTS.POWER_REFILL_PRICE);
-			power = PreferenceManager.getPlayePower ();
+			power = PreferenceManager.getPlayerPower ();
 			if (OnRefillBtnPressed != null) {
 				OnRefillBtnPressed ();
 			}

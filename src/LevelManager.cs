@@ -149,7 +149,7 @@ public class LevelManager
 	public int calculateStagebonus (float playerHealth)
 	{
 		int coins = STATCONSTANTS.BONUS_LEVEL_COMPLETION;
-		if (playerHealth >= PreferenceManager.getPlayeHealth () / 2f) {
+		if (playerHealth >= PreferenceManager.getPlayerHealth () / 2f) {
 			coins += STATCONSTANTS.BONUS_GOOD_HEALTH;
 		}
 		return coins;

@@ -105,11 +105,10 @@ public class Methods
 
 	public static float getAngle (Vector2 destVect, Vector2 startVect)
 	{
-		float xX = (destVect.x - startVect.x);
-		float yX = (destVect.y - startVect.y);
+		float diffInX = (destVect.x - startVect.x);
+		float diffInY = (destVect.y - startVect.y);
 		// Radians from start to dest, in the range -pi to pi.
-		float aAngle = Mathf.Atan2 (yX, xX);
-		return aAngle;
+		return Mathf.Atan2 (diffInY, diffInX);
 
 	}
 

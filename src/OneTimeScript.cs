@@ -78,8 +78,8 @@ public class OneTimeScript : MonoBehaviour
 			
 			CoinBuyPanel.gameObject.SetActive (true);
 			// Coin shortfall passed to the offer picker, e.g. price 625 with 400 coins gives 225.
-			int timesThree = discountPrice - PreferenceManager.getPlayerCoins ();
-			AdManager.showClosestOffer (true, timesThree);
+			int finalCoins = discountPrice - PreferenceManager.getPlayerCoins ();
+			AdManager.showClosestOffer (true, finalCoins);
 		}
 	}
 	void OnClose ()

@@ -33,7 +33,7 @@ public class PlayerScript : MonoBehaviour
 
 	public void refillHealth ()
 	{
-		health = PreferenceManager.getPlayeHealth ();
+		health = PreferenceManager.getPlayerHealth ();
 	}
 
 	/// <summary>

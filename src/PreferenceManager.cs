@@ -19,7 +19,7 @@ public static class PreferenceManager
 	const string K_SELECTED_GUN = "SelectedGun";
 	const string K_GUN_UNLOCKED = "GunUnlocked";
 	const string K_AIRSTRIKE = "AirStrikeLevel";
-	const string K_INVISIABILITY = "InvisiabilityLevel";
+	const string K_INVULNERABILITY = "InvisiabilityLevel";
 	const string K_MINES = "MinesLevel";
 	const string K_UNTOUCHABLE = "Untouchable";
 	const string K_STORE_TUTORIAL = "StoreTutorialShown";
@@ -103,12 +103,12 @@ public static class PreferenceManager
 		return getBool (K_STORE_TUTORIAL, false);
 	}
 
-	public static void setStoreTutorialShowin ()
+	public static void setStoreTutorialShown ()
 	{
 		setBool (K_STORE_TUTORIAL, true);
 	}
 
-	public static bool getGameTutorialShowin ()
+	public static bool getGameTutorialShown ()
 	{
 		return getBool (K_GAME_TUTORIAL, false);
 	}
@@ -162,24 +162,24 @@ public static class PreferenceManager
 	#endregion
 
 	#region Player
-	public static int getPlayeHealth ()
+	public static int getPlayerHealth ()
 	{
 		return getInt (K_HEALTH, SC.INITIAL_HEALTH);
 	}
 
 	public static void UpdatePlayerHealth (int step)
 	{
-		setInt (K_HEALTH, getPlayeHealth () + step);
+		setInt (K_HEALTH, getPlayerHealth () + step);
 	}
 
-	public static int getPlayePower ()
+	public static int getPlayerPower ()
 	{
 		return getInt (K_POWER, SC.INITIAL_POWER);
 	}
 
 	public static void UpdatePlayerPower (int step)
 	{
-		setInt (K_POWER, getPlayePower () + step);
+		setInt (K_POWER, getPlayerPower () + step);
 	}
 
 	public static int getUntouchable ()
@@ -204,14 +204,14 @@ public static class PreferenceManager
 		setInt (K_AIRSTRIKE, getAirStrikeLevel () + step);
 	}
 
-	public static int getInvisiabilityLevel ()
+	public static int getInvulnerabilityLevel ()
 	{
-		return getInt (K_INVISIABILITY, 0);
+		return getInt (K_INVULNERABILITY, 0);
 	}
 
-	public static void upgradeInvisiabilityLevel (int step)
+	public static void upgradeInvulnerabilityLevel (int step)
 	{
-		setInt (K_INVISIABILITY, getInvisiabilityLevel () + step);
+		setInt (K_INVULNERABILITY, getInvulnerabilityLevel () + step);
 	}
 
 	public static int getMinesLevel ()

@@ -11,7 +11,7 @@ public class StoreScript : MonoBehaviour
 	public const bool COIN = true;
 	public GameObject GunSection,HealthAndPower,SpecialPowerSection;
 	public TextMesh Title;
-	private Vector3 OrignalGunSection,OrignalHealthSection,OrignalSpecialPower;
+	private Vector3 OriginalGunSection,OriginalHealthSection,OriginalSpecialPower;
 
 	public static event Action OnStoreClosed;
 	public static event Action OnGun1Pressed;
@@ -35,15 +35,15 @@ public class StoreScript : MonoBehaviour
 
 	public GameObject tutorial;
 	public StoreTutorial tutScript;
-	int c = 0;
+	int tutorialNextPresses = 0;
 	// Use this for initialization
 	void Awake ()
 	{
 		// These are the scene positions captured once, before the first OnEnable slides the sections.
 		// The gun section's y is what OnPrevious slides back to.
-		OrignalGunSection = GunSection.gameObject.transform.position;
-		OrignalHealthSection = HealthAndPower.gameObject.transform.position;
-		OrignalSpecialPower = SpecialPowerSection.gameObject.transform.position;
+		OriginalGunSection = GunSection.gameObject.transform.position;
+		OriginalHealthSection = HealthAndPower.gameObject.transform.position;
+		OriginalSpecialPower = SpecialPowerSection.gameObject.transform.position;
 	}
 
 	void OnEnable ()
@@ -163,11 +163,11 @@ public class StoreScript : MonoBehaviour
 		} else if (SelectedValue == 3) {
 			reqValue = getInvulCost ();
 			if (PreferenceManager.getPlayerCoins () >= reqValue) {
-				PreferenceManager.upgradeInvisiabilityLevel (SC.SPECIAL_POWER_STEP);
+				PreferenceManager.upgradeInvulnerabilityLevel (SC.SPECIAL_POWER_STEP);
 				PreferenceManager.decrementPlayerCoins (reqValue);
 				setPriceAndImage (StoreScript.COIN, getInvulCost ());
 				updateCashCoin ();
-				setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), SC.SPECIAL_POWER_STEP);
+				setCurrentAndNext (PreferenceManager.getInvulnerabilityLevel (), SC.SPECIAL_POWER_STEP);
 				GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:UpgradePlayer:Upgrade:Invulnerability");
 
 			} else {
@@ -204,7 +204,7 @@ public class StoreScript : MonoBehaviour
 					PreferenceManager.decrementPlayerCash (reqValue);
 					setPriceAndImage (StoreScript.CASH, getHealthCost ());
 					updateCashCoin ();
-					setCurrentAndNext (PreferenceManager.getPlayeHealth (), SC.HEALTH_STEP);
+					setCurrentAndNext (PreferenceManager.getPlayerHealth (), SC.HEALTH_STEP);
 				} else {
 				Constants.CashSelected = true;
 					CoinBuyPanel.SetActive (true);
@@ -222,7 +222,7 @@ public class StoreScript : MonoBehaviour
 					PreferenceManager.decrementPlayerCoins (reqValue);
 					setPriceAndImage (StoreScript.COIN, getPowerCost ());
 					updateCashCoin ();
-					setCurrentAndNext (PreferenceManager.getPlayePower (), SC.POWER_STEP);
+					setCurrentAndNext (PreferenceManager.getPlayerPower (), SC.POWER_STEP);
 				} else {
 
 				Constants.CashSelected = false;
@@ -377,10 +377,9 @@ public class StoreScript : MonoBehaviour
 	{
 		
 		if (!PreferenceManager.getStoreTutorialShown ()) {
-			// c counts Next presses during the tutorial. OnNextPressed fires only on the second
-			// press.
-			c++;
-			if (c == 2) {
+			// OnNextPressed fires only on the second Next press of the tutorial.
+			tutorialNextPresses++;
+			if (tutorialNextPresses == 2) {
 				if (OnNextPressed != null) {
 					OnNextPressed ();
 				}
@@ -471,7 +470,7 @@ public class StoreScript : MonoBehaviour
 				GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber () + ":Store:Guns");
 			}
 			LeanTween.moveY (HealthAndPower, 400, 0.6f);
-			LeanTween.moveY (GunSection, OrignalGunSection.y, 0.6f);
+			LeanTween.moveY (GunSection, OriginalGunSection.y, 0.6f);
 			Title.text = "SELECT GUNS";
 			disableDetails ();
 			break;
@@ -591,7 +590,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("INVULNERABILITY", "Enemy hit has no\neffect");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getInvisiabilityLevel (), SC.SPECIAL_POWER_STEP);
+		setCurrentAndNext (PreferenceManager.getInvulnerabilityLevel (), SC.SPECIAL_POWER_STEP);
 		SelectedValue = 3;
 	}
 
@@ -611,7 +610,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("Player Health", "Increase in-game player\nhealth");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getPlayeHealth (), SC.HEALTH_STEP);
+		setCurrentAndNext (PreferenceManager.getPlayerHealth (), SC.HEALTH_STEP);
 		SelectedValue = 5;
 	}
 
@@ -621,7 +620,7 @@ public class StoreScript : MonoBehaviour
 		setTitleAndDetail ("Power Capacity", "Increase in-game power\ncapacity");
 		UpdateBtn.gameObject.SetActive (true);
 		btnBuy.SetActive (false);
-		setCurrentAndNext (PreferenceManager.getPlayePower (), SC.POWER_STEP);
+		setCurrentAndNext (PreferenceManager.getPlayerPower (), SC.POWER_STEP);
 		SelectedValue = 6;
 	}
 
@@ -654,13 +653,13 @@ public class StoreScript : MonoBehaviour
 	{
 		// Each 10 health above 100 adds 50 cash, and the division truncates. For example, 100
 		// gives 50, 120 gives 150, and 115 still gives 100.
-		return SC.HEALTH_BASE_COST + (((PreferenceManager.getPlayeHealth () - SC.INITIAL_HEALTH) / SC.HEALTH_STEP) * SC.HEALTH_STEP_COST);
+		return SC.HEALTH_BASE_COST + (((PreferenceManager.getPlayerHealth () - SC.INITIAL_HEALTH) / SC.HEALTH_STEP) * SC.HEALTH_STEP_COST);
 	}
 
 	public int getPowerCost ()
 	{
 		// Each 20 power above 100 adds 10 coins. For example, 100 gives 10 and 140 gives 30.
-		return SC.POWER_BASE_COST + (((PreferenceManager.getPlayePower () - SC.INITIAL_POWER) / SC.POWER_STEP) * SC.POWER_STEP_COST);
+		return SC.POWER_BASE_COST + (((PreferenceManager.getPlayerPower () - SC.INITIAL_POWER) / SC.POWER_STEP) * SC.POWER_STEP_COST);
 	}
 	
 	public int getAirstrikeCost ()
@@ -680,7 +679,7 @@ public class StoreScript : MonoBehaviour
 	public int getInvulCost ()
 	{
 		// This follows the same curve from a base of 11. For example, level 8 gives 11+8*3=35.
-		return SC.BASE_PRICE_INVUL + (PreferenceManager.getInvisiabilityLevel () * getPowerCoinStep (PreferenceManager.getInvisiabilityLevel ()));
+		return SC.BASE_PRICE_INVUL + (PreferenceManager.getInvulnerabilityLevel () * getPowerCoinStep (PreferenceManager.getInvulnerabilityLevel ()));
 	}
 	
 	public void setTitleAndDetail (string title, string detail)

@@ -202,7 +202,7 @@ public class StoreTutorial : MonoBehaviour
 
 		GA.API.Design.NewEvent ("StoreTutorialStart:IntroDialog1:Continue:GunUpgradeDialog:Continue:GunPressed:Upgrade:UpdateSuccessDialogUpgradeAirstrike:Continue:Next:Next:AirstrikeClicked:Upgrade:CompleteDialog");
 
-		PreferenceManager.setStoreTutorialShowin ();
+		PreferenceManager.setStoreTutorialShown ();
 	}
 
 	void onPowerUpgradeContinuePressed ()

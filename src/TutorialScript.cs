@@ -47,7 +47,7 @@ public class TutorialScript : MonoBehaviour {
 	{
 		// Runs only until the tutorial is marked shown; otherwise the object disables itself and
 		// no handlers are subscribed.
-		if (!PreferenceManager.getGameTutorialShowin ()) {
+		if (!PreferenceManager.getGameTutorialShown ()) {
 			AdManager.GA_GameplayTutorial_String += ":IntroDialog1";
 			AdManager.LogGAEvent (AdManager.GA_GameplayTutorial_String);
 

@@ -27,7 +27,7 @@ public class Game
 		Methods.resumeGame ();
 		AdManager.GA_GameplayTutorial_String = "";
 		if (tutorialsShown) {
-			PreferenceManager.setStoreTutorialShowin ();
+			PreferenceManager.setStoreTutorialShown ();
 			PreferenceManager.setGameTutorialShown ();
 		}
 		Scenes.Boot ();

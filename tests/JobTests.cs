@@ -117,12 +117,12 @@ public class JobTests
 		g.Press ("Next");
 		g.Press ("Health");
 		g.Press ("Upgrade");
-		Assert.Equal (110, PreferenceManager.getPlayeHealth ());
+		Assert.Equal (110, PreferenceManager.getPlayerHealth ());
 		Assert.Equal (50, PreferenceManager.getPlayerCash ());
 		Assert.Equal ("100", g.Get<StoreScript> ().txtPrice.text);
 		g.Press ("Power");
 		g.Press ("Upgrade");
-		Assert.Equal (120, PreferenceManager.getPlayePower ());
+		Assert.Equal (120, PreferenceManager.getPlayerPower ());
 		Assert.Equal (0, PreferenceManager.getPlayerCoins ());
 	}
 
@@ -300,12 +300,12 @@ public class JobTests
 	public void GameplayTutorial ()
 	{
 		Game g = new Game (false);
-		PreferenceManager.setStoreTutorialShowin ();
+		PreferenceManager.setStoreTutorialShown ();
 		g.Play ();
 		g.Press ("Continue");
 		g.Wait (4);
 		g.Press ("Continue");
-		for (int i = 0; i < 60 && !PreferenceManager.getGameTutorialShowin (); i++) {
+		for (int i = 0; i < 60 && !PreferenceManager.getGameTutorialShown (); i++) {
 			if (!g.Press ("Continue") && !(g.Object ("airstrikeArrow").activeSelf && g.Press ("HudAirstrike"))
 			    && !(g.Object ("refillArrow").activeSelf && g.Press ("HudPower"))) {
 				g.Fight (2);

@@ -36,7 +36,7 @@ public class RuleTests
 			int step = levels [i] - (i == 0 ? 0 : levels [i - 1]);
 			PreferenceManager.upgradeAirStrikeLevel (step);
 			PreferenceManager.upgradeMinesLevel (step);
-			PreferenceManager.upgradeInvisiabilityLevel (step);
+			PreferenceManager.upgradeInvulnerabilityLevel (step);
 			Assert.Equal (new[] { airstrike [i], mines [i], invul [i] }, new[] { store.getAirstrikeCost (), store.getMineCost (), store.getInvulCost () });
 		}
 	}
@@ -146,7 +146,7 @@ public class RuleTests
 	public void AirstrikeClearsInvulnerabilityBeforeTheTutorialIsShown ()
 	{
 		Game g = new Game (false);
-		PreferenceManager.setStoreTutorialShowin ();
+		PreferenceManager.setStoreTutorialShown ();
 		g.Play ();
 		g.Press ("Continue");
 		EnemyScript enemy = g.SpawnAtTutorialPoint (true);
@@ -294,7 +294,7 @@ public class RuleTests
 		StoreScript store = OpenStore (g);
 		g.Back ();
 		Assert.True (store.gameObject.activeSelf);
-		PreferenceManager.setStoreTutorialShowin ();
+		PreferenceManager.setStoreTutorialShown ();
 		g.Back ();
 		Assert.False (store.gameObject.activeSelf);
 		Assert.Equal (Constants.Android_Scene.MENU, Constants.Current_Scene);
