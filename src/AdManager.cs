@@ -133,10 +133,6 @@ public class AdManager
             Debug.Log("+++++++++++++++++++++++++++++++++++++ showing PH tag : " + tag);
             upSightAdmanager.SendContentRequest(tag);
         }
-        else
-        {
-
-        }
     }
 
     public static bool areAdsInitialized = false;

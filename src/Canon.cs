@@ -87,10 +87,7 @@ public class Canon : MonoBehaviour
 			followFire();
 			break;
 		}
-		if (isTriggerOn)
-		{
-		}
-		else
+		if (!isTriggerOn)
 		{
 			isFiring = false;
 		}

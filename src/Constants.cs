@@ -103,11 +103,10 @@ public class Constants
 	public static void reset ()
 	{
 		Constants.isGameOver = false;
-		int count = 0;
-		Constants.kill_count_copter = count;
-		Constants.kill_count_rocket = count;
-		Constants.kill_count_soldier = count;
-		Constants.kill_count_tank = count;
+		Constants.kill_count_copter = 0;
+		Constants.kill_count_rocket = 0;
+		Constants.kill_count_soldier = 0;
+		Constants.kill_count_tank = 0;
 		Constants.currentCash = Constants.currentCoin = 0;
 		Constants.stageBonus = 0;
 		Constants.killBonus = 0;

@@ -263,8 +263,7 @@ public class EnemyScript : MonoBehaviour
 
 	public virtual void OnGunFired ()
 	{
-		Vector3 targetScale = new Vector3 (playerScript.transform.position.x, playerScript.transform.position.y, playerScript.transform.position.z);
-		transform.LookAt (targetScale);
+		transform.LookAt (playerScript.transform.position);
 		if (MuzzleFlash != null) {
 			animateMuzzle ();
 		}

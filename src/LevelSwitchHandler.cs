@@ -60,7 +60,7 @@ public class LevelSwitchHandler : MonoBehaviour {
 	}
 
 	private int getRandomStartingPosition(){
-		return (int)UnityEngine.Random.Range(0,levelSpawnManagers.Length);
+		return UnityEngine.Random.Range(0,levelSpawnManagers.Length);
 	}
 	
 	private void onContinuePressed(){

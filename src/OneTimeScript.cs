@@ -59,7 +59,7 @@ public class OneTimeScript : MonoBehaviour
 	void OnBuy ()
 	{
 		if (PreferenceManager.getPlayerCoins () >= discountPrice) {
-			GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":Buy:Gun" + (2).ToString ());
+			GA.API.Design.NewEvent ("Level" + PreferenceManager.getLevelNumber ().ToString () + ":Buy:Gun2");
 			
 			// Store arrays are 0-based but unlock ids are 1-based here: array index 1 matches gun
 			// id 2.

@@ -770,8 +770,7 @@ public class StoreScript : MonoBehaviour
 		int puLevel = getAirgunRate (id) - (int)STATCONSTANTS.GunBaseRate [id - 1];
 		// The price is base price plus level times step, truncated to int. For example, a base
 		// price of 100, a step of 25 and level 3 give 175.
-		int upPrice = (int)STATCONSTANTS.GunRateBasePrice [id - 1] + (int)(puLevel * STATCONSTANTS.GunRatePriceStep [id - 1]);
-		return upPrice;
+		return (int)STATCONSTANTS.GunRateBasePrice [id - 1] + (int)(puLevel * STATCONSTANTS.GunRatePriceStep [id - 1]);
 	}
 
 	public int getAirgunRate (int id)
